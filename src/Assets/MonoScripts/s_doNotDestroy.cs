@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class s_doNotDestroy : MonoBehaviour {
+	
+	void Start () {
+	}
+}

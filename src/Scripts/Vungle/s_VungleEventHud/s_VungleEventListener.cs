@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class s_VungleEventListener : MonoBehaviour 
+{
+	public static string place="lc";
+}
