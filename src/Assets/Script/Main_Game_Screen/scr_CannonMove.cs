@@ -20,6 +20,8 @@ public class scr_CannonMove : MonoBehaviour {
 	tk2dTextMesh txtMZombiCount, txtZPZombieCount;
 	bool calledRescueVideo;
 
+	public void WatchVideoUpdate() { StartCoroutine("UpdateZombie_AfterWatchVideo"); }
+
 	IEnumerator UpdateZombie_AfterWatchVideo(){
 		if(PlayerPrefs.GetInt("AddBulletsLevel",0) == levelNo && SocialHandler.specialMode!="halloween") {
 			PlayerPrefs.SetInt("AddZombieAtLevel", PlayerPrefs.GetInt("AddBulletsLevel",0));

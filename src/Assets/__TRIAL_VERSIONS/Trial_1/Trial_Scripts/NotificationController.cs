@@ -1,12 +1,12 @@
 using UnityEngine;
 using System;
 
-public class NotificationControllerOld : MonoBehaviour
+public class NotificationController : MonoBehaviour
 {
 	AndroidJavaClass pluginNotification;
 	AndroidJavaObject activityNotification;
 	public string localNotificationClassName="";
-	public static NotificationControllerOld instance;
+	public static NotificationController instance;
 
 	void Awake ()
 	{

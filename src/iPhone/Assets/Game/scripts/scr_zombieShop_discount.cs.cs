@@ -8,7 +8,7 @@ using System.Xml;
 
 public class s_zombieShop_discount : MonoBehaviour {
 	
-	private List<InAppDetail> mListInAppZombiesDetail;
+	private List<ShopDetails_Weapon.InAppDetail> mListInAppZombiesDetail;
 	// Use this for initialization
 	private XmlDocument xml;
 	private bool allow_click = true;
@@ -114,7 +114,7 @@ public class s_zombieShop_discount : MonoBehaviour {
 		Camera.main.GetComponent<s_userCategory> ().setUserCategory ();
 
 		mListInAppZombiesDetail = null;
-		mListInAppZombiesDetail = new List<InAppDetail>();
+		mListInAppZombiesDetail = new List<ShopDetails_Weapon.InAppDetail>();
 		int id=0;
 		XmlNodeList xnList = xml.SelectNodes ("Resources/Zombies");
 		foreach (XmlNode xn in xnList) {
@@ -158,7 +158,7 @@ public class s_zombieShop_discount : MonoBehaviour {
 						});
 					}
 
-					mListInAppZombiesDetail.Add(new InAppDetail(id,inAppId,consumaleStatus,totalCount,
+					mListInAppZombiesDetail.Add(new ShopDetails_Weapon.InAppDetail(id,inAppId,consumaleStatus,totalCount,
 					                                            price,details));
 									
 					id++;

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using Prime31;
 
 public class s_zombieShop: MonoBehaviour {
-	private List<InAppDetail> mListInAppZombiesDetail;
+	private List<ShopDetails_Weapon.InAppDetail> mListInAppZombiesDetail;
 	private XmlDocument xml;
 	
 	private bool allow_click=true;
@@ -101,7 +101,7 @@ public class s_zombieShop: MonoBehaviour {
 		
 		
 		mListInAppZombiesDetail = null;
-        this.mListInAppZombiesDetail = new List<InAppDetail>();
+        this.mListInAppZombiesDetail = new List<ShopDetails_Weapon.InAppDetail>();
 		
 		int id = 0;
 		XmlNodeList xnList = xml.SelectNodes("Resources/Zombies");
@@ -126,7 +126,7 @@ public class s_zombieShop: MonoBehaviour {
 					string promoText = Element1.ChildNodes.Item(5).InnerText;
 					consumaleStatus = int.Parse(Element1.ChildNodes.Item(6).InnerText);
 					int bestValue=int.Parse(Element1.ChildNodes.Item(7).InnerText);
-					mListInAppZombiesDetail.Add(new InAppDetail(id,inAppId, consumaleStatus, totalCount, price, details));
+					mListInAppZombiesDetail.Add(new ShopDetails_Weapon.InAppDetail(id,inAppId, consumaleStatus, totalCount, price, details));
 					id++;
 					Transform temp=transform.FindChild("mainContainer").transform.FindChild("btnCoinsId_0"+(i+1)).transform;
 					

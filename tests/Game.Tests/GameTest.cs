@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// the game's state is static, as in Unity: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// each test starts a fresh player with its own data folder
+public abstract class GameTest : IDisposable
+{
+	protected string folder;
+
+	protected GameTest()
+	{
+		Player.Reset();
+		folder = Path.Combine(Path.GetTempPath(), "zr_test_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		Application.persistentDataPath = folder;
+	}
+
+	public void Dispose()
+	{
+		if (s_mainCamera.dbcon != null)
+			s_mainCamera.dbcon.Close();
+		s_mainCamera.dbcon = null;
+		Player.Reset();
+		Directory.Delete(folder, true);
+	}
+
+	protected IEnumerable<string> Errors { get { return Player.Log.Where(l => l.StartsWith("ERROR") && !l.Contains("has no receiver")); } }
+
+	// the first value of a query on the game's database
+	protected object Query(string sql)
+	{
+		IDbCommand cmd = s_mainCamera.dbcon.CreateCommand();
+		cmd.CommandText = sql;
+		return cmd.ExecuteScalar();
+	}
+
+	protected long QueryInt(string sql) { return Convert.ToInt64(Query(sql)); }
+
+	// quits as the player does and starts the game again on the same folder
+	protected void Relaunch()
+	{
+		Camera.main.SendMessage("OnApplicationQuit");
+		PlayerPrefs.Save();
+		Player.Reset();
+		Application.persistentDataPath = folder;
+		Scene.Boot();
+	}
+}
