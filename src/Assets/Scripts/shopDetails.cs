@@ -1317,7 +1317,7 @@ public class ShopDetails_Weapon : MonoBehaviour
                 alertPopup = null;
                 ClickedCoins = PlayerPrefs.GetInt("ClickedInappValue");
             }
-            else if (InAppProductId.Contains("com.lannolin.zr.gems"))
+            else if (InApp_ProductId.Contains("com.lannolin.zr.gems"))
             {
                 s_mainCamera.Gems += (int)PlayerPrefs.GetInt("ClickedInappValue");
                 GameObject alertPopup = (GameObject)Instantiate(Resources.Load("prefab/alertPopup"));

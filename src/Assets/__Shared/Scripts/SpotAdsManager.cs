@@ -123,9 +123,10 @@ public class SpotAdsManager : MonoBehaviour
         }
 
         DisplaySpotAdIndex = -1;
+        List<SpotAdsClass> shown = lstSpotAdsDisplay.FindAll(a => a.isDisplayApplication);
 
-        if (lstSpotAdsDisplay.Count > 0)
-            DisplaySpotAdIndex = UnityEngine.Random.Range(0, lstSpotAdsDisplay.Count);
+        if (shown.Count > 0)
+            DisplaySpotAdIndex = lstSpotAdsDisplay.IndexOf(shown[UnityEngine.Random.Range(0, shown.Count)]);
 
         if (isResponse)
             if (OnSpotAdsUpdate != null) OnSpotAdsUpdate();

@@ -699,7 +699,7 @@ public class ShopDetails_discount : MonoBehaviour {
 
 				Coins_Dollars = PlayerPrefs.GetInt("ClickedInappValue");
 			}
-			else if (InAppProductId.Contains("com.lannolin.zr.gems"))
+			else if (InApp_ProductId.Contains("com.lannolin.zr.gems"))
 			{
 				s_mainCamera.Gems = s_mainCamera.Gems + PlayerPrefs.GetInt("ClickedInappValue");
 
