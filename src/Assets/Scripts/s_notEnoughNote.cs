@@ -259,10 +259,10 @@ public class s_notEnoughNote : MonoBehaviour
 				s_userCategory.mlist_userCategory [0].very_interested += 1;
 
 				if (location != string.Empty) {
-					int in_appValue = 2;
+					int in_appValue = 1;
 					GameObject inapp = GameObject.Find ("otherScreen").transform.FindChild ("inapp").gameObject;
 					inapp.SetActive (true);
-					PlayerPrefs.SetString ("gemsIAPLocation", "GamePlay Powers");
+					PlayerPrefs.SetString ("coinIAPLocation", "GamePlay Powers");
 					ShopDetails_Weapon.last_Screen = string.Empty;
 					s_touch_handler.openPopupTime = 0.7f;
 

@@ -44,7 +44,7 @@ public class s_dailySpinReward : MonoBehaviour {
 		s_mainCamera.Coins+=10;
 		wonCoins = 10;
 
-		Camera.main.SendMessage("collectCoins",50);
+		Camera.main.SendMessage("collectCoins",wonCoins);
 		reward_text.Commit();
 
 			SocialHandler.FLURRYHALPER("Daily Spin","01_Prize_Won",wonCoins+" Coins");
