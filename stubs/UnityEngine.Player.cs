@@ -198,7 +198,11 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(g)) l.Add(g);
 				foreach (Component c in g.components) if (type.IsInstanceOfType(c)) l.Add(c);
 			}
-			return l.ToArray();
+			// an array of the type asked for, as Unity gives (the game casts it: FindObjectsOfType(typeof(X)) as X[])
+			if (!typeof(Object).IsAssignableFrom(type)) return l.ToArray();
+			Object[] a = (Object[])Array.CreateInstance(type, l.Count);
+			l.CopyTo(a);
+			return a;
 		}
 
 		// messages: a method by name on the component's own classes (any visibility), with 0 or 1 argument

@@ -384,7 +384,7 @@ public class scr_Stick : MonoBehaviour
 				{
 					int currentKID = int.Parse(Regex.Replace(part.transform.parent.name, "[^0-9]+", string.Empty));
 					int targetKID = int.Parse(Regex.Replace(goal.shortName, "[^0-9]+", string.Empty));
-					if (currentKID >= targetKID)
+					if (currentKID == targetKID)
 					{
 						goal.currentValue ++;
 						if (goal.currentValue == goal.limit)

@@ -263,7 +263,7 @@ public class scr_Arrow : MonoBehaviour
 					int getTargetZombie = int.Parse(Regex.Replace(part.transform.parent.name, "[^0-9]+", string.Empty));
 					int getTargetKilledZombie = int.Parse(Regex.Replace(goal.shortName, "[^0-9]+", string.Empty));
 					
-					if (getTargetZombie >= getTargetKilledZombie)
+					if (getTargetZombie == getTargetKilledZombie)
 					{
 						goal.currentValue += 1;
 						
