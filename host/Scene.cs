@@ -102,8 +102,9 @@ public static class Scene
 		Disabled("menu/main_screen/main_design", typeof(s_menu_scroll));
 		Make("rays");
 		Make("raysParticle");
-		Make("otherScreen/balck_back");
-		Make("otherScreen/FB_Black");
+		Make("otherScreen/balck_back", typeof(Renderer));
+		Make("otherScreen/FB_Black", typeof(Renderer));
+		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" }); // the menu music is missing: a blank placeholder
 		Make("otherScreen/inapp");
 		Make("scene2", typeof(s_scene2)).GetComponent<s_scene2>().MainScreen = Make("menu/main_screen");
 		Load();

@@ -56,7 +56,7 @@ namespace UnityEngine
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Vector3 impactForceSum, relativeVelocity;
 		public GameObject gameObject { get { return go ?? (collider != null ? collider.gameObject : null); } set { go = value; } }
-		public Transform transform { get { return tr ?? (gameObject != null ? gameObject.transform : null); } set { tr = value; } }
+		public Transform transform { get { return tr ?? (rigidbody != null ? rigidbody.transform : gameObject != null ? gameObject.transform : null); } set { tr = value; } }
 	}
 	public struct ContactPoint
 	{
