@@ -472,7 +472,7 @@ public class s_menu_scroll : MonoBehaviour {
             }
             else if (min_drag == -13.3f && max_drag == 0 && swipe_Direction == 1)     //scroll to previous labs to begining
             {
-                iTween.MoveTo(gameObject, iTween.Hash("x", -3.17f+mz, "time", spd, "easeType", ZYZ));//moveTo
+                iTween.MoveTo(gameObject, iTween.Hash("x", -1.45f, "time", spd, "easeType", ZYZ));//moveTo
                 min_drag = -7.1f; max_drag = 0;
             }
             else if (min_drag == -13.3f && max_drag == 0 && swipe_Direction == -1)

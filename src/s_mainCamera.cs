@@ -187,7 +187,7 @@ public class s_mainCamera : MonoBehaviour {
 				Camera.main.SendMessage("updateData");
 			}
 			
-			if(notification_Text.Contains("Energy")){
+			if(notification_Text.ToUpper().Contains("ENERGY")){
 				StartCoroutine(notifyUser("Congratulations!","Your Energy Has Been Refilled.\nLet's Go & Play Zombie Ragdoll!",launch));
 			}
 			else if(notification_Text.Contains("Coins")){

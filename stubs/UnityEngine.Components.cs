@@ -224,15 +224,24 @@ namespace UnityEngine
 		public UnityException(string message) : base(message) { }
 	}
 
-	// the device side of Android: calls do nothing and return the type's default
+	// the device side of Android: calls do nothing and return the type's default, or the answer a test set for the
+	// method's name (only a test sets `answers`); `calls` keeps the calls sent (method name and arguments)
 	public delegate void AndroidJavaRunnable();
 	public class AndroidJavaObject : IDisposable
 	{
+		public static Dictionary<string, object> answers = new Dictionary<string, object>();
+		public static List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
 		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public void Call(string methodName, params object[] args) { Answer<object>(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
+		public void CallStatic(string methodName, params object[] args) { Answer<object>(methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
+		static T Answer<T>(string methodName, object[] args)
+		{
+			calls.Add(new KeyValuePair<string, object[]>(methodName, args));
+			object a;
+			return answers.TryGetValue(methodName, out a) ? (T)a : default(T);
+		}
 		public T GetStatic<T>(string fieldName) { return default(T); }
 		public void Dispose() { }
 	}

@@ -83,6 +83,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Concat(resources.Values.OfType<GameObject>()).ToArray()) Forget(g);
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); resources.Clear();
 			Log.Clear(); OpenedUrls.Clear();
+			AndroidJavaObject.answers.Clear(); AndroidJavaObject.calls.Clear();
 			LoadedLevel = null;
 			clock = realClock = 0;
 			Time.time = Time.deltaTime = Time.smoothDeltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;

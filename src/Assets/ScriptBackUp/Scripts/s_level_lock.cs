@@ -29,7 +29,7 @@ public class s_level_lock : MonoBehaviour {
             if (s_SettingScreen.music_status == 1)
             {
                 GameObject GObj = GameObject.Find("menu");
-                if (!GObj.audio.enabled || GObj.audio.clip.name.Contains("GameplayBG-ZR") && GObj.audio.clip.name.Contains("IndianBG1"))
+                if (!GObj.audio.enabled || GObj.audio.clip.name.Contains("GameplayBG-ZR") || GObj.audio.clip.name.Contains("IndianBG1"))
                 {
                     GObj.audio.enabled = true;
                     if (!GObj.audio.clip.name.Contains("MainScreenBG"))

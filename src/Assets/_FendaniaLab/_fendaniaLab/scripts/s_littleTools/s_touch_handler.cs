@@ -744,7 +744,7 @@ public class s_touch_handler : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 			string number = Regex.Replace(Btn.name, "[^0-9]", string.Empty);
 			tk2dSprite level_locked = Btn.transform.GetChild(1).GetComponent<tk2dSprite>();
-			if (level_locked.spriteId == 2) {
+			if (level_locked.spriteId == level_locked.GetSpriteIdByName("lock-level")) {
 				s_menu_scroll.pop_up_Flag = true;
 				GameObject episod_locked = (GameObject)Instantiate(Resources.Load("prefab/alertPopup"));
 				episod_locked.AddComponent<s_episod_locked>();

@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// the named objects of the lab map and the level select that the scripts under test look up (jobs 4 and 5)
+static class Screens
+{
+	// the object at a path under a parent, made where missing (inactive where the parent is), with the components given
+	public static GameObject At(Transform parent, string path, params Type[] components)
+	{
+		Transform t = parent;
+		foreach (string name in path.Split('/'))
+		{
+			Transform c = t.FindChild(name);
+			if (c == null)
+			{
+				c = new GameObject(name).transform;
+				c.parent = t;
+			}
+			t = c;
+		}
+		foreach (Type type in components)
+			t.gameObject.AddComponent(type);
+		return t.gameObject;
+	}
+
+	// the screens' black backgrounds that the popups fade in and out
+	public static void Backs()
+	{
+		foreach (string p in new[] { "balck_back", "FB_Black" })
+			At(GameObject.Find("otherScreen").transform, p, typeof(Renderer));
+	}
+
+	public static GameObject Menu(string path, params Type[] components) { return At(GameObject.Find("menu").transform, path, components); }
+
+	// the level screen under the menu, closed, with its 20 level buttons (child 1 of a button is its background/lock)
+	public static GameObject LevelScreen()
+	{
+		GameObject screen = Menu("level_screen");
+		screen.SetActive(false);
+		Transform t = screen.transform;
+		foreach (string p in new[] { "paging_1", "paging_2", "title_image", "active_level", "active_level/glow" })
+			At(t, p, typeof(tk2dSprite));
+		At(t, "main_bg");
+		At(t, "star/text", typeof(tk2dTextMesh));
+		At(t, "level_select/btn_next_bottomRight/hint");
+		At(t, "level_select/btn_next_bottomLeft/hint");
+		for (int i = 1; i <= 20; i++)
+		{
+			Transform level = At(t, "level_select/level_container/level_" + i).transform;
+			At(level, "shadow");
+			At(level, "bg", typeof(tk2dSprite));
+			for (int s = 1; s <= 3; s++)
+				At(level, "2_star/star_" + s, typeof(tk2dSprite));
+			At(level, "text_" + i, typeof(tk2dTextMesh));
+		}
+		At(t, "level_select", typeof(s_level)).GetComponent<s_level>().enabled = false;
+		At(t, "level_select/level_container", typeof(s_level_lock)).GetComponent<s_level_lock>().enabled = false;
+		return screen;
+	}
+
+	public static Transform Level(int i) { return GameObject.Find("level_container").transform.FindChild("level_" + i); }
+
+	// the name of the sprite a tk2dSprite shows, out of the ones these screens use (ids are stable per name)
+	public static string Sprite(Transform t)
+	{
+		tk2dSprite s = t.GetComponent<tk2dSprite>();
+		return new[] { "level-bg-1", "lock-level", "activelevel-star", "inactivelevel-star" }.FirstOrDefault(n => s.GetSpriteIdByName(n) == s.spriteId);
+	}
+
+	// an alert prefab (prefab/alertPopup, prefab/authorizePopUp): title, message and an OK button with its text
+	public static void Alert(string path)
+	{
+		GameObject pop = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		Player.Register(path, pop);
+		pop.AddComponent<AudioSource>();
+		At(pop.transform, "title_text", typeof(tk2dTextMesh));
+		At(pop.transform, "message_text", typeof(tk2dTextMesh));
+		At(pop.transform, "btn_ok", typeof(tk2dSprite));
+		At(pop.transform, "btn_ok/text", typeof(tk2dTextMesh));
+	}
+
+	// the game's audio assets the menu music switches between
+	public static void Music()
+	{
+		foreach (string n in new[] { "MainScreenBG", "GameplayBG-ZR", "IndianBG1", "halloweenBG" })
+			Player.Register(n, new AudioClip { name = n });
+	}
+}
+
+// stands for the boost screen's script: records the message the level select sends it
+class PowerScreen : MonoBehaviour
+{
+	public static int checks;
+	void checkForPowerUnlock() { checks++; }
+}
+
+// a test of the menu screens: boots with the level screen, the black backgrounds, the alert and the music built; puts
+// back after it the statics that a launch starts fresh and these screens leave set
+public abstract class MenuTest : GameTest, IDisposable
+{
+	protected static void Boot()
+	{
+		Screens.Music();
+		Scene.Boot();
+		Screens.LevelScreen();
+		Screens.Backs();
+		Screens.Alert("prefab/alertPopup");
+	}
+
+	void IDisposable.Dispose()
+	{
+		SocialHandler.specialMode = string.Empty;
+		s_levelPower.levelPower_Active = false;
+		Dispose();
+	}
+}
+
+// job 5: the level select of a lab: stars and locks from the database and PlayerPrefs, tap a level
+public class LevelSelectTests : MenuTest
+{
+	// opens lab n the way the lab map does (s_touch_handler.Btn_Clicked on an unlocked lab)
+	static void OpenLab(int n)
+	{
+		Camera.main.SendMessage("Btn_Clicked", GameObject.Find("episod_" + n));
+		Player.Seconds(1);
+	}
+
+	[Fact]
+	public void A_lab_shows_its_levels_with_stars_and_locks()
+	{
+		Boot();
+		Query("update levelInfo set status = 1, totalStar = 3 where id = 1");
+		Query("update levelInfo set status = 1, totalStar = 1 where id = 2");
+		Query("update levelInfo set status = 1 where id = 3");
+		PlayerPrefs.SetInt("last_unlocked_level", 3);
+
+		OpenLab(1);
+
+		Assert.Equal("1", Screens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
+		Assert.Equal("activelevel-star", Screens.Sprite(Screens.Level(1).FindChild("2_star/star_3")));
+		Assert.Equal("activelevel-star", Screens.Sprite(Screens.Level(2).FindChild("2_star/star_1")));
+		Assert.Equal("inactivelevel-star", Screens.Sprite(Screens.Level(2).FindChild("2_star/star_2")));
+		Assert.Equal("lock-level", Screens.Sprite(Screens.Level(4).FindChild("bg")));
+		Assert.False(Screens.Level(4).FindChild("2_star").gameObject.activeSelf);
+		// the last unlocked level is the active one
+		Assert.NotNull(Screens.Level(3).FindChild("active_level"));
+		Assert.Equal("4/60", GameObject.Find("menu").transform.FindChild("level_screen/star/text").GetComponent<tk2dTextMesh>().committedText);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void Tapping_an_unlocked_level_opens_the_boost_screen_and_a_locked_one_does_not()
+	{
+		Boot();
+		GameObject power = new GameObject("power_screen");
+		Player.Register("power_screen", power);
+		power.AddComponent<PowerScreen>();
+		PowerScreen.checks = 0;
+		OpenLab(1);
+
+		Camera.main.SendMessage("Btn_Clicked", Screens.Level(2).gameObject);
+		Player.Seconds(1);
+		Assert.Null(GameObject.Find("menu").transform.FindChild("power_screen"));
+		Assert.NotNull(GameObject.Find("alertPopup(Clone)"));
+
+		Camera.main.SendMessage("Btn_Clicked", Screens.Level(1).gameObject);
+		Player.Seconds(1);
+		Assert.Equal("1", LevelEditor.EditLevel_ID);
+		Assert.True(GameObject.Find("menu").transform.FindChild("power_screen").gameObject.activeSelf);
+		Assert.Equal(1, PowerScreen.checks);
+		Assert.True(s_levelPower.levelPower_Active);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void The_level_select_brings_back_the_menu_music_after_a_level()
+	{
+		Boot();
+		AudioSource music = GameObject.Find("menu").audio;
+		music.clip = (AudioClip)Resources.Load("GameplayBG-ZR");
+
+		OpenLab(1);
+
+		Assert.Equal("MainScreenBG", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.Empty(Errors);
+	}
+}
