@@ -54,8 +54,10 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static Object[] FindObjectsOfType(Type type) { return Player.FindAll(type, false); }
-		public static Object[] FindSceneObjectsOfType(Type type) { return Player.FindAll(type, true); }
+		public static Object[] FindObjectsOfType(Type type) { return Typed(type, Player.FindAll(type, false)); }
+		public static Object[] FindSceneObjectsOfType(Type type) { return Typed(type, Player.FindAll(type, true)); }
+		// as in Unity, the array is of the type asked for (the game casts it: `FindObjectsOfType(typeof(X)) as X[]`)
+		static Object[] Typed(Type type, Object[] all) { Array typed = Array.CreateInstance(type, all.Length); Array.Copy(all, typed, all.Length); return (Object[])typed; }
 	}
 
 	public sealed class GameObject : Object

@@ -600,9 +600,9 @@ public class s_level_failed : MonoBehaviour
             int episodeNo = 0;
             if (SocialHandler.specialMode == string.Empty)
             {
-                episodeHaveLevel = (20 * s_menu.episod_no);
                 episodeNo = Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID) / 20);
                 s_menu.episod_no = episodeNo;
+                episodeHaveLevel = (20 * s_menu.episod_no);
             }
             else
             {

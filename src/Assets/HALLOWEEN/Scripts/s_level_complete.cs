@@ -2215,8 +2215,8 @@ public class s_level_completed : MonoBehaviour {
 				if(G.currentValue >= G.limit)
 				{
 					Camera.main.SendMessage("goal_Complete",s_mainCamera.mlist_notCompletedGoals.IndexOf(G));
+					break;
 				}
-				break;
 			}
 			else if(G.shortName == "GP_LC_DifZ")
 			{

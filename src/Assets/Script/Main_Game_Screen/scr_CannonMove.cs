@@ -20,7 +20,7 @@ public class scr_CannonMove : MonoBehaviour {
 	tk2dTextMesh txtMZombiCount, txtZPZombieCount;
 	bool calledRescueVideo;
 
-	public void WatchVideoUpdate() { StartCoroutine("UpdateZombie_AfterWatchVideo"); }
+	public void WatchVideoUpdate() { PlayerPrefs.SetInt("AddBulletsLevel", levelNo); StartCoroutine("UpdateZombie_AfterWatchVideo"); }
 
 	IEnumerator UpdateZombie_AfterWatchVideo(){
 		if(PlayerPrefs.GetInt("AddBulletsLevel",0) == levelNo && SocialHandler.specialMode!="halloween") {

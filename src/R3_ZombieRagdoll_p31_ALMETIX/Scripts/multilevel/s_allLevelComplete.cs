@@ -206,6 +206,7 @@ public class s_allLevelComplete : MonoBehaviour
         high_Score_image.renderer.enabled = false;
         high_Score_image.transform.FindChild("innerarrow").renderer.enabled = false;
 
+        current_Time = Time.time - scr_CannonMove.levelStartTime;
         select_Data();
         int coinCount = UnityEngine.PlayerPrefs.GetInt("coinsEarned", 0);
         int gemsCount = UnityEngine.PlayerPrefs.GetInt("gamesEarned", 0);
@@ -307,7 +308,7 @@ public class s_allLevelComplete : MonoBehaviour
             audio.Play();
         }
         allow_click = true;
-        if (high_score == 0)
+        if (coins + gems > 0)
         {
             s_mainCamera.Coins += coins;
             s_mainCamera.Gems += gems;
