@@ -21,7 +21,7 @@ public class LabMapTests : MenuTest
 	// a tap on a lab of the map (the Halloween lab, episod_0, is made here: the host's scene has labs 1-8)
 	static void Tap(string lab)
 	{
-		Camera.main.SendMessage("Btn_Clicked", GameObject.Find(lab) ?? Screens.Menu("main_screen/main_design/" + lab, typeof(Renderer)));
+		Camera.main.SendMessage("Btn_Clicked", GameObject.Find(lab) ?? MenuScreens.Menu("main_screen/main_design/" + lab, typeof(Renderer)));
 		Player.Seconds(1);
 	}
 
@@ -85,7 +85,7 @@ public class LabMapTests : MenuTest
 		Assert.True(GameObject.Find("level_screen").activeSelf);
 		Assert.Equal(2, PlayerPrefs.GetInt("active_episod"));
 		Assert.Equal(40, s_level_lock.level_end);
-		Assert.Equal("21", Screens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
+		Assert.Equal("21", MenuScreens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
 		Assert.False(s_menu_scroll.pop_up_Flag);
 		Assert.Empty(Errors);
 	}
@@ -97,10 +97,10 @@ public class LabMapTests : MenuTest
 		Player.Register("prefab/labPass_pop_up_New", pop);
 		pop.AddComponent<AudioSource>();
 		foreach (string b in new[] { "btn_unlockwithgems", "btn_fbgems", "btn_FreeGems", "btn_close" })
-			Screens.At(pop.transform, b + "/refill_text", typeof(tk2dTextMesh));
+			MenuScreens.At(pop.transform, b + "/refill_text", typeof(tk2dTextMesh));
 		pop.AddComponent<LabUnlock_popup>();
 		Player.Register("prefab/episodUnlocked", new GameObject("episodUnlocked"));
-		Screens.Menu("main_screen/btn_G+");
+		MenuScreens.Menu("main_screen/btn_G+");
 	}
 
 	[Theory]
@@ -148,7 +148,7 @@ public class LabMapTests : MenuTest
 		Player.Register("prefab/labPass_pop_up_free_gems", free);
 		free.AddComponent<AudioSource>();
 		foreach (string p in new[] { "btn_fbgems/LoginOnFB", "btn_fbgems/refill_text", "btn_fbinvite/refill_text", "btn_FreeGems", "btn_close", "message_text", "message_text_2" })
-			Screens.At(free.transform, p, typeof(tk2dTextMesh));
+			MenuScreens.At(free.transform, p, typeof(tk2dTextMesh));
 		free.AddComponent<LabUnlock_getFreeGems>();
 		PlayerPrefs.SetInt("last_level_reached", 40);
 		Tap("episod_3");
@@ -175,8 +175,8 @@ public class LabMapTests : MenuTest
 	public void The_Halloween_lab_unlocks_for_2500_coins(float coins)
 	{
 		Boot();
-		Screens.Alert("prefab/authorizePopUp");
-		Screens.At(GameObject.Find("otherScreen").transform, "inapp", typeof(ShopPage));
+		MenuScreens.Alert("prefab/authorizePopUp");
+		MenuScreens.At(GameObject.Find("otherScreen").transform, "inapp", typeof(ShopPage));
 		ShopPage.page = 0;
 		s_mainCamera.Coins = coins;
 		Tap("episod_0");
@@ -193,7 +193,7 @@ public class LabMapTests : MenuTest
 		if (enough)
 		{
 			Assert.Equal("halloween", SocialHandler.specialMode);
-			Assert.Equal("1", Screens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
+			Assert.Equal("1", MenuScreens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
 		}
 		else
 			Assert.Equal(3, ShopPage.page);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // the named objects of the lab map and the level select that the scripts under test look up (jobs 4 and 5)
-static class Screens
+static class MenuScreens
 {
 	// the object at a path under a parent, made where missing (inactive where the parent is), with the components given
 	public static GameObject At(Transform parent, string path, params Type[] components)
@@ -102,11 +102,11 @@ public abstract class MenuTest : GameTest, IDisposable
 {
 	protected static void Boot()
 	{
-		Screens.Music();
+		MenuScreens.Music();
 		Scene.Boot();
-		Screens.LevelScreen();
-		Screens.Backs();
-		Screens.Alert("prefab/alertPopup");
+		MenuScreens.LevelScreen();
+		MenuScreens.Backs();
+		MenuScreens.Alert("prefab/alertPopup");
 	}
 
 	void IDisposable.Dispose()
@@ -138,14 +138,14 @@ public class LevelSelectTests : MenuTest
 
 		OpenLab(1);
 
-		Assert.Equal("1", Screens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
-		Assert.Equal("activelevel-star", Screens.Sprite(Screens.Level(1).FindChild("2_star/star_3")));
-		Assert.Equal("activelevel-star", Screens.Sprite(Screens.Level(2).FindChild("2_star/star_1")));
-		Assert.Equal("inactivelevel-star", Screens.Sprite(Screens.Level(2).FindChild("2_star/star_2")));
-		Assert.Equal("lock-level", Screens.Sprite(Screens.Level(4).FindChild("bg")));
-		Assert.False(Screens.Level(4).FindChild("2_star").gameObject.activeSelf);
+		Assert.Equal("1", MenuScreens.Level(1).FindChild("text_1").GetComponent<tk2dTextMesh>().committedText);
+		Assert.Equal("activelevel-star", MenuScreens.Sprite(MenuScreens.Level(1).FindChild("2_star/star_3")));
+		Assert.Equal("activelevel-star", MenuScreens.Sprite(MenuScreens.Level(2).FindChild("2_star/star_1")));
+		Assert.Equal("inactivelevel-star", MenuScreens.Sprite(MenuScreens.Level(2).FindChild("2_star/star_2")));
+		Assert.Equal("lock-level", MenuScreens.Sprite(MenuScreens.Level(4).FindChild("bg")));
+		Assert.False(MenuScreens.Level(4).FindChild("2_star").gameObject.activeSelf);
 		// the last unlocked level is the active one
-		Assert.NotNull(Screens.Level(3).FindChild("active_level"));
+		Assert.NotNull(MenuScreens.Level(3).FindChild("active_level"));
 		Assert.Equal("4/60", GameObject.Find("menu").transform.FindChild("level_screen/star/text").GetComponent<tk2dTextMesh>().committedText);
 		Assert.Empty(Errors);
 	}
@@ -160,12 +160,12 @@ public class LevelSelectTests : MenuTest
 		PowerScreen.checks = 0;
 		OpenLab(1);
 
-		Camera.main.SendMessage("Btn_Clicked", Screens.Level(2).gameObject);
+		Camera.main.SendMessage("Btn_Clicked", MenuScreens.Level(2).gameObject);
 		Player.Seconds(1);
 		Assert.Null(GameObject.Find("menu").transform.FindChild("power_screen"));
 		Assert.NotNull(GameObject.Find("alertPopup(Clone)"));
 
-		Camera.main.SendMessage("Btn_Clicked", Screens.Level(1).gameObject);
+		Camera.main.SendMessage("Btn_Clicked", MenuScreens.Level(1).gameObject);
 		Player.Seconds(1);
 		Assert.Equal("1", LevelEditor.EditLevel_ID);
 		Assert.True(GameObject.Find("menu").transform.FindChild("power_screen").gameObject.activeSelf);
