@@ -31,6 +31,8 @@ public class ReadFullLevel : MonoBehaviour {
 				levelObject.AddComponent<GamePlayObject>();
 			}
 		}
+		// the cannon fires on a tap (this level file names no instructions, which would hold it until dismissed)
+		scr_CannonMove.allowTouch = 1;
 	}
 
 	Vector3 readVector(XmlNode node)

@@ -455,6 +455,7 @@ public class scr_MC_Play : MonoBehaviour
     void checkForInappPower()
     {
         int gamePrice = 0;
+        float gems = s_mainCamera.Gems;
 
         if (scr_CannonMove.ghost_power == -5)
         {
@@ -659,7 +660,7 @@ public class scr_MC_Play : MonoBehaviour
         }
 
 
-        Camera.main.SendMessage("spendGems", gamePrice);
+        Camera.main.SendMessage("spendGems", (int)(gems - s_mainCamera.Gems));
     }
 
     IEnumerator resetPowerValues()

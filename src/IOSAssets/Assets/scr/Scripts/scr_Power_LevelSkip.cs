@@ -22,10 +22,10 @@ public class scr_Power_LevelSkip : MonoBehaviour {
 		{		
 			Destroy(GPO.gameObject);
 		}
+		insert_Data();
 		scr_MC_Play.zombiTarget = 0;
 		scr_MC_Play.newScore = 0;
 		scr_MC_Play.maxScore = 0;
-		insert_Data();
 		LevelEditor.EditLevel_ID = (Int32.Parse(LevelEditor.EditLevel_ID)+1).ToString();
 		GameObject power_screen = GameObject.Find("menu").transform.FindChild("power_screen").gameObject;
 		power_screen.SetActiveRecursively(true);

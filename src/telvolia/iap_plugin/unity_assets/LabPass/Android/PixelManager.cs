@@ -14,7 +14,7 @@ public class PixelManager : MonoBehaviour
 		// Use this for initialization
 		void Start ()
 		{
-
+				StartCoroutine (initPixelManager ());
 		}
 
 		public IEnumerator initPixelManager ()
