@@ -6,6 +6,20 @@ public class GameServices {
 
 	public static GameServices instance = new GameServices();
 
+	GameServices()
+	{
+		GPGManager.authenticationSucceededEvent += authenticationSucceeded;
+	}
+
+	// the sign-in's answer, to the menus' handler on the camera (s_touch_handler): sign-in state, rewards, then the note
+	void authenticationSucceeded(string playerId)
+	{
+		if(Camera.main != null) {
+			Camera.main.SendMessage("GoogleServicesStuff", 1);
+			Camera.main.SendMessage("callGPGSPopUp");
+		}
+	}
+
 	public bool isUserLoggedIn()
 	{
 		return PlayGameServices.isSignedIn();

@@ -17,10 +17,10 @@ public class SocialHandler : MonoBehaviour {
 	// the Halloween levels are numbered after the last normal level
 	public static int specialModeLevel = 160;
 
-	// sent by s_loadScreen
+	// sent by s_loadScreen: the game's Flurry controller (FlurryController.instance) starts the session
 	void startInit()
 	{
-		FlurryAnalytics.startSession("FLURRY_API_KEY_ANDROID", false);
+		gameObject.AddComponent<FlurryController>();
 	}
 
 	public static void FLURRYHALPER(string category, string key, string value)

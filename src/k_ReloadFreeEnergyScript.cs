@@ -14,7 +14,7 @@ public class k_ReloadFreeEnergyScript : MonoBehaviour
 		if(s_mainCamera.isInternetAvailable() && PlayerPrefs.GetInt("DoneInapp",0) == 0 && PlayerPrefs.GetInt("last_unlocked_level",1) >= 15)
 		{
 		}
-		if(PlayerPrefs.GetInt("last_played_level",1) <= 10)
+		if(PlayerPrefs.GetInt("last_played_level",1) < 10)
 			SocialHandler.FLURRYHALPER("Energy", "Free_Energy_Refill_First_Time", "Level 0" + PlayerPrefs.GetInt("last_played_level",1));
 		else
 			SocialHandler.FLURRYHALPER("Energy", "Free_Energy_Refill_First_Time", "Level " + PlayerPrefs.GetInt("last_played_level",1));

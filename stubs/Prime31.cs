@@ -2,7 +2,7 @@
 // no store, Google Play or Flurry here. Billing answers unpaid: a purchase ends in its failure callback, on a later
 // frame, as the real store's answer comes back through the plug-in's "prime[31]" GameObject; only a test's own call
 // may make one succeed (Billing.testPaid). Play Game Services starts signed out and authenticate() signs in a local
-// player; achievements, leaderboards and scores do nothing. Flurry keeps the events it is sent.
+// player (GPGManager reports it); achievements, leaderboards and scores do nothing. Flurry keeps the events it is sent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -88,12 +88,19 @@ namespace Prime31
 	{
 		public static bool signedIn;
 
-		public static void authenticate() { signedIn = true; }
+		public static void authenticate() { signedIn = true; GPGManager.answer(); }
 		public static bool isSignedIn() { return signedIn; }
 		public static void showAchievements() { }
 		public static void showLeaderboards() { }
 		public static void unlockAchievement(string achievementId, bool showsCompletionNotification) { }
 		public static void submitScore(string leaderboardId, long score) { }
+	}
+
+	// the plug-in's answers: a sign-in reports its player's id
+	public static class GPGManager
+	{
+		public static event Action<string> authenticationSucceededEvent;
+		internal static void answer() { if (authenticationSucceededEvent != null) authenticationSucceededEvent("local"); }
 	}
 
 	public static class FlurryAnalytics

@@ -198,7 +198,9 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(g)) l.Add(g);
 				foreach (Component c in g.components) if (type.IsInstanceOfType(c)) l.Add(c);
 			}
-			return l.ToArray();
+			Object[] r = (Object[])Array.CreateInstance(type, l.Count);	// typed, as Unity's: callers cast it to X[]
+			l.CopyTo(r);
+			return r;
 		}
 
 		// messages: a method by name on the component's own classes (any visibility), with 0 or 1 argument

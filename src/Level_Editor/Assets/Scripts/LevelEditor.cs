@@ -552,7 +552,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
             attrib = xml.CreateAttribute("y");
             data   = _Object.transform.position.y.ToString();
@@ -562,7 +562,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
             attrib = xml.CreateAttribute("z");
             data   = _Object.transform.position.z.ToString();
@@ -572,7 +572,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
 
             //Vector3 rot
             node2 = xml.CreateNode(XmlNodeType.Element, "Rotation", null);
@@ -585,7 +585,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
             attrib = xml.CreateAttribute("y");
             data   = _Object.transform.localEulerAngles.y.ToString();
@@ -595,7 +595,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;            
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
             attrib = xml.CreateAttribute("z");
             data   = _Object.transform.localEulerAngles.z.ToString();
@@ -605,7 +605,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;            
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
 
             //Vector3 scale
             node2 = xml.CreateNode(XmlNodeType.Element, "Scale", null);
@@ -618,7 +618,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;            
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
             attrib = xml.CreateAttribute("y");
             data   = _Object.transform.localScale.y.ToString();
@@ -628,7 +628,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;            
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
             attrib = xml.CreateAttribute("z");
             data   = _Object.transform.localScale.z.ToString();
@@ -638,7 +638,7 @@ public class LevelEditor : MonoBehaviour
             }
             attrib.Value = data;            
             node2.Attributes.Append(attrib);
-            node1.InsertAfter(node2, myNode.LastChild);
+            node1.InsertAfter(node2, node1.LastChild);
             
         }
 
