@@ -13,13 +13,13 @@ public class s_goalContainers : MonoBehaviour
 	//objects remain active when scroll list item is visible
 	void OnBecameVisible()
 	{
-		gameObject.SetActive(true);	
+		foreach(Transform child in transform) child.gameObject.SetActive(true);	
 	}
 	
 	//objects become deactive when scroll list item is nolonger visible
 	void OnBecameInvisible()
 	{
-		gameObject.SetActive(false);	
+		foreach(Transform child in transform) child.gameObject.SetActive(false);	
 	}
 		
 }

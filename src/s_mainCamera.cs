@@ -1404,6 +1404,11 @@ public class s_mainCamera : MonoBehaviour {
 		return false;
 	}
 	
+	// the less gore switch (1 = on), sent on a fresh install and by s_pause; the traps read it back
+	void setBloodOpecity(int status){
+		PlayerPrefs.SetInt("BloodStatus", status);
+	}
+	
 	void OnApplicationQuit () {
 		
 		if(isInternetAvailable() && fbModule.userLoggedIn()){

@@ -198,7 +198,10 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(g)) l.Add(g);
 				foreach (Component c in g.components) if (type.IsInstanceOfType(c)) l.Add(c);
 			}
-			return l.ToArray();
+			// as Unity, an array of the type asked for (the game casts it: `FindObjectsOfType(typeof(X)) as X[]`)
+			Object[] a = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, l.Count) : new Object[l.Count];
+			l.CopyTo(a);
+			return a;
 		}
 
 		// messages: a method by name on the component's own classes (any visibility), with 0 or 1 argument

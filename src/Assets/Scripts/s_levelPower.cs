@@ -807,7 +807,7 @@ public class s_levelPower : MonoBehaviour {
 			int totalCoinSpend = PlayerPrefs.GetInt("coinsSpend",0);
 			PlayerPrefs.SetInt("coinsSpend",totalCoinSpend + int.Parse(totalCoins.ToString()));
 			
-			Camera.main.SendMessage("spendCoins",totalCoins);
+			Camera.main.SendMessage("spendCoins",(int)totalCoins);
 			
 			if(magnetPower)
 			{
@@ -865,9 +865,9 @@ public class s_levelPower : MonoBehaviour {
 			int totalGemSpend = PlayerPrefs.GetInt("gemsSpend",0);
 			PlayerPrefs.SetInt("gemsSpend",totalGemSpend + int.Parse(totalGems.ToString()));
 			
-			Camera.main.SendMessage("spendGems",totalGems);
+			Camera.main.SendMessage("spendGems",(int)totalGems);
 			
-			if(magnetPower)
+			if(magnetPower && totalCoins <= 0)
 			{
 				SocialHandler.FLURRYHALPER("Power Boosts",
 											"01_Boost_Selected_Boost_Screen",
@@ -876,7 +876,7 @@ public class s_levelPower : MonoBehaviour {
 				scr_CannonMove.magnet_power = -2;
 				powerCount++;
 			}
-			if(stickyPower)
+			if(stickyPower && totalCoins <= 0)
 			{
 				SocialHandler.FLURRYHALPER("Power Boosts",
 											"01_Boost_Selected_Boost_Screen",
@@ -885,7 +885,7 @@ public class s_levelPower : MonoBehaviour {
 				scr_CannonMove.sticky_power = -2;
 				powerCount++;
 			}
-			if(ghostPower)
+			if(ghostPower && totalCoins <= 0)
 			{
 				SocialHandler.FLURRYHALPER("Power Boosts",
 											"01_Boost_Selected_Boost_Screen",
@@ -894,7 +894,7 @@ public class s_levelPower : MonoBehaviour {
 				scr_CannonMove.ghost_power = 1;
 				powerCount++;
 			}
-			if(trajectoryPower)
+			if(trajectoryPower && totalCoins <= 0)
 			{
 				SocialHandler.FLURRYHALPER("Power Boosts",
 											"01_Boost_Selected_Boost_Screen",
@@ -903,7 +903,7 @@ public class s_levelPower : MonoBehaviour {
 				scr_CannonMove.trj_power = -2;
 				powerCount++;
 			}
-			if(ttrPower)
+			if(ttrPower && totalCoins <= 0)
 			{
 				SocialHandler.FLURRYHALPER("Power Boosts",
 											"01_Boost_Selected_Boost_Screen",
@@ -1120,6 +1120,7 @@ public class s_levelPower : MonoBehaviour {
 					menu.audio.enabled = true;
 				}
 				
+				scr_MC_Play.game_mode = 1;
 				scr_MC_Play.Pause_active = 0;
 				s_menu_scroll.do_click = 2;
 				

@@ -18,14 +18,13 @@ public class s_touch_handler : MonoBehaviour {
 	public static float closePopupTime = 0.70f;
 	public static bool allow_backPress = true;
 	public static List<fbModule.Life> appRequestsDataOff = new List<fbModule.Life>();
-	private List<int> goalToComplete;
+	private List<int> goalToComplete = new List<int>();
 	private int currentGoal;
 
 	private IEnumerator Start() {
 		PlayerPrefs.SetInt("EpisodeInAppDone", 1);
 		GameObject otherScreen = GameObject.Find("otherScreen");
 		black_back = otherScreen.transform.FindChild("balck_back").gameObject;
-		goalToComplete = new List<int>();
 		Camera.main.gameObject.AddComponent<fbModule>();
 		fbModule.currentUserInfo = true;
 		for (int i = 1; i <= Mathf.CeilToInt(float.Parse(s_mainCamera.lastLevel.ToString()) / 20f); i++) {
@@ -1065,6 +1064,7 @@ public class s_touch_handler : MonoBehaviour {
 		yield return new WaitForSeconds(1.8f);
 		if (goalToComplete.Count > currentGoal + 1) {
 			s_goal_prefab.goal_completed = goalToComplete[currentGoal + 1];
+			Destroy(goal_achieved.GetComponent<s_goal_prefab>());
 			goal_achieved = null;
 			currentGoal++;
 			yield return new WaitForSeconds(0.2f);
@@ -1112,8 +1112,8 @@ public class s_touch_handler : MonoBehaviour {
 		command.Dispose();
 		command = null;
 		if (inserted < goalToComplete.Count) {
-			for (int index = inserted; index < goalToComplete.Count; index++) {
-				s_mainCamera.mlist_notCompletedGoals.RemoveAt(goalToComplete[index]);
+			foreach (int index in goalToComplete.Skip(inserted).OrderByDescending(i => i)) {
+				s_mainCamera.mlist_notCompletedGoals.RemoveAt(index);
 			}
 		}
 		s_mainCamera.mlist_notCompletedGoals.Sort((G1, G2) => G1.priority.CompareTo(G2.priority));
