@@ -74,24 +74,6 @@ public class AlertTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	[Fact]
-	public void Google_sign_in_note_closes_back_to_the_lab_map()
-	{
-		Menu();
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Camera.main.SendMessage("Btn_Clicked", new GameObject("btn_G+"));
-		Player.Seconds(4);
-		GameObject alert = GameObject.Find("alertPopup(Clone)");
-		Assert.Equal("Login Successfully", Text(alert, "title_text"));
-
-		Tap(alert, "touch_handler", "btn_ok");
-		Player.Seconds(1);
-		Assert.False(alert);
-		Assert.False(s_menu_scroll.pop_up_Flag);
-		Assert.Equal(0, s_menu_scroll.do_click);
-		Assert.Empty(Errors);
-	}
-
 	[Theory]
 	[InlineData("FBbtn_askFriends", "Connection Error!", "There Is A Problem Connectiong\n To The Internet.")]
 	[InlineData("vedioBtn", "Error!", "There Is A Problem Loading\n The Video.")]

@@ -3,19 +3,33 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // the game's state is static, as in Unity: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// each test starts a fresh player with its own data folder
+// each test starts a fresh player with its own data folder, and the game's statics (and the stand-ins' own, but the
+// engine's, which Player.Reset clears) as a new launch has them
 public abstract class GameTest : IDisposable
 {
 	protected string folder;
+	static List<(FieldInfo, object)> statics = new List<(FieldInfo, object)>();
+
+	static GameTest()
+	{
+		foreach (Type type in typeof(s_mainCamera).Assembly.GetTypes().Concat(typeof(Prime31.IAP).Assembly.GetTypes()))
+			if (!type.IsGenericTypeDefinition && type.Namespace != "UnityEngine")
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						statics.Add((field, field.GetValue(null)));
+	}
 
 	protected GameTest()
 	{
+		foreach ((FieldInfo field, object value) in statics)
+			field.SetValue(null, value is System.Collections.ICollection c && c.Count == 0 ? Activator.CreateInstance(value.GetType()) : value);
 		Player.Reset();
 		folder = Path.Combine(Path.GetTempPath(), "zr_test_" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);

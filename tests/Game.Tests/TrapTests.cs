@@ -6,10 +6,12 @@ using Xunit;
 // job 9: a zombie hits a trap (the engine calls the trap's OnCollisionEnter / OnTriggerEnter), the trap kills or scores
 public class TrapTests : GameTest
 {
-	// level 30 being played: the game booted, the texts init_gameplay finds, one zombie still to kill, these goals open
+	// level 30 being played, with full gore: the game booted, the texts init_gameplay finds, one zombie still to kill,
+	// these goals open
 	void Play(params string[] goals)
 	{
 		Scene.Boot();
+		PlayerPrefs.SetInt("BloodStatus", 0);
 		LevelEditor.EditLevel_ID = "30";
 		Scene.Make("Score", typeof(tk2dTextMesh));
 		Scene.Make("Targets", typeof(tk2dTextMesh));
