@@ -104,7 +104,10 @@ public static class Scene
 		Make("raysParticle");
 		Make("otherScreen/balck_back", typeof(Renderer));
 		Make("otherScreen/FB_Black", typeof(Renderer));
-		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" }); // the menu music is missing: a blank placeholder
+		Make("otherScreen/goal_achieved", typeof(AudioSource)).SetActive(false);
+		// the music the menus switch between by its name is missing: blank placeholders
+		foreach (string clip in new[] { "MainScreenBG", "GameplayBG-ZR", "halloweenBG", "IndianBG1", "MainButton" })
+			Player.Register(clip, new AudioClip { name = clip });
 		Make("otherScreen/inapp");
 		Make("scene2", typeof(s_scene2)).GetComponent<s_scene2>().MainScreen = Make("menu/main_screen");
 		Load();

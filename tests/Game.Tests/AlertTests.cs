@@ -17,7 +17,7 @@ public class AlertTests : GameTest
 
 	void Menu()
 	{
-		EnergyPopupTests.Menu();
+		Scene.Boot();
 		EnergyPopupTests.Prefab("prefab/alertPopup", "title_text=T", "message_text=T", "btn_ok=S", "btn_ok/text=T", "icon", "textBg=S", "textBg/message_text=T");
 		shop = GameObject.Find("otherScreen").transform.FindChild("inapp").gameObject.AddComponent<Receiver>();
 	}

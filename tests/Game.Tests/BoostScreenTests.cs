@@ -129,7 +129,7 @@ public abstract class BoostGameTest : MenuGameTest
 	protected static GameObject OpenBoostScreen(int level)
 	{
 		BoostPrefabs(level);
-		BootToMenu();
+		Scene.Boot();
 		return TapLevel(level);
 	}
 

@@ -7,7 +7,7 @@ public class DailySpinTests : GameTest
 	// the menu, the wheel and the reward prefabs
 	static void Menu()
 	{
-		EnergyPopupTests.Menu();
+		Scene.Boot();
 		GameObject root = EnergyPopupTests.Prefab("prefab/DailySpin_Root", "spin_text=T", "btn_spin", "btn_Close=R", "wheel",
 			"0_spin_popup/sprite=S", "0_spin_popup/sprite/message_text=T", "0_spin_popup/sprite/redArrow");
 		root.AddComponent<DailySpinHandler>();

@@ -29,16 +29,6 @@ public class EnergyPopupTests : GameTest
 		return root;
 	}
 
-	// boots to the main menu; the popups' backgrounds are drawn and the menu music is an asset
-	internal static void Menu()
-	{
-		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" });
-		Scene.Boot();
-		Transform other = GameObject.Find("otherScreen").transform;
-		other.FindChild("balck_back").gameObject.AddComponent<Renderer>();
-		other.FindChild("FB_Black").gameObject.AddComponent<Renderer>();
-	}
-
 	static void ReloadPrefab()
 	{
 		Prefab("prefab/ReloadFreeEnergy", "imgTextBackground=L", "imgTextBackground/messageText=T", "txtLine1=T", "reloadEnergyText=T", "txtHeading=T",
@@ -65,7 +55,7 @@ public class EnergyPopupTests : GameTest
 	[Fact]
 	public void Out_of_energy_the_first_reload_is_free_then_gems_refill_it_and_the_popups_close_back_to_the_map()
 	{
-		Menu();
+		Scene.Boot();
 		ReloadPrefab();
 		EnergyPrefabs();
 		Receiver shop = GameObject.Find("otherScreen").transform.FindChild("inapp").gameObject.AddComponent<Receiver>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Facebook: h_FBLoadData on "menu" and fbModule on the camera, over the Facebook stand-in
-public class FacebookTests : GameTest, IDisposable
+public class FacebookTests : GameTest
 {
 	const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
 	GameObject menu;
@@ -14,8 +14,7 @@ public class FacebookTests : GameTest, IDisposable
 
 	public FacebookTests()
 	{
-		LoggedOut();
-		FlurryAnalytics.events.Clear();
+		FacebookService.player.score = 0;
 
 		Prefab("prefab/FaceBookScreen", typeof(k_FacebookScreenScript));
 		Make("prefab/FaceBookScreen", "Background");
@@ -30,32 +29,6 @@ public class FacebookTests : GameTest, IDisposable
 		Make("FB_Prefeb/FB_Loading", "FB_Load1", typeof(MeshRenderer));
 		Make("FB_Prefeb/FB_Loading", "FB_Load/FB_Load_1");
 		Make("FB_Prefeb/FB_Loading", "FB_Load/FB_Load_2");
-	}
-
-	// Facebook's state is static, as in the game: each test starts and ends logged out, with no friends or listeners
-	static void LoggedOut()
-	{
-		typeof(FacebookService).GetField("loggedIn", Any).SetValue(null, false);
-		FacebookService.friends.Clear();
-		FacebookService.requests.Clear();
-		FacebookService.posts.Clear();
-		FacebookService.permissions.Clear();
-		FacebookService.player.score = 0;
-		foreach (EventInfo e in typeof(fbModule).GetEvents(Any))
-			typeof(fbModule).GetField(e.Name, Any).SetValue(null, null);
-		fbModule.data.Clear();
-		fbModule.appRequestsData.Clear();
-		fbModule.me = fbModule.meName = "0";
-		fbModule.meScore = null;
-		h_FBLoadData.isLoginFailedCalled = false;
-		h_FBLoadData.FB_lastScreen = string.Empty;
-	}
-
-	public new void Dispose()
-	{
-		base.Dispose();
-		LoggedOut();
-		LevelEditor.EditLevel_ID = "1";
 	}
 
 	// the registered prefab at path (nothing runs until it is instantiated)
@@ -91,7 +64,6 @@ public class FacebookTests : GameTest, IDisposable
 	// (name, level), as fbModule answers initializeFacebook and getFriendsData
 	void Menu(params (string name, int level)[] loggedIn)
 	{
-		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" });
 		Scene.Boot();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		menu = GameObject.Find("menu");
@@ -125,13 +97,6 @@ public class FacebookTests : GameTest, IDisposable
 		typeof(h_FBLoadData).GetField("hit", Any).SetValue(fb, new RaycastHit { collider = button.GetComponent<Collider>() });
 	}
 
-	// no error but the ones the game logs on purpose ("Facebook Log = ...")
-	void NoFaults()
-	{
-		string[] faults = Errors.Where(l => !l.StartsWith("ERROR: Facebook Log")).ToArray();
-		Assert.True(faults.Length == 0, string.Join("\n", faults));
-	}
-
 	static bool Event(FlurryAnalytics.LoggedEvent e, string name, string key, string value)
 	{
 		string v;
@@ -162,7 +127,7 @@ public class FacebookTests : GameTest, IDisposable
 		Assert.Equal(gems + 2, s_mainCamera.Gems);
 		Assert.Null(GameObject.Find("FB_LoginPage"));
 		Assert.Contains(FlurryAnalytics.events, e => Event(e, "Facebook Login Without Popup", "FB_Connect_Action", "Logged In"));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -186,7 +151,7 @@ public class FacebookTests : GameTest, IDisposable
 		Assert.NotNull(popup.GetComponent<s_loginFailed>());
 		Assert.Equal("Unable to login to Facebook,\nplease try again in a few minutes!", popup.transform.FindChild("message_text").GetComponent<tk2dTextMesh>().committedText);
 		Assert.True(h_FBLoadData.isLoginFailedCalled);
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	// FB_Episode, the friends' list, and its rows
@@ -238,7 +203,7 @@ public class FacebookTests : GameTest, IDisposable
 		Assert.Contains(FacebookService.posts, p => p.StartsWith("me/send_energy"));
 		Camera.main.SendMessage("getFriendsData");
 		Assert.Equal(new[] { false, true }, fbModule.data.Where(f => f.id == "2" || f.id == "3").Select(f => f.canSendLife));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -261,7 +226,7 @@ public class FacebookTests : GameTest, IDisposable
 		Transform level = GameObject.Find("FB_LevelList").transform;
 		Assert.Equal("Friends At Level 25", Text(level, "FB_Banner/txtFB_Title"));
 		Assert.Equal(new[] { "Ann Lee", "Eve Kay" }, level.FindChild("LevelMoveContainer").Cast<Transform>().Select(r => Text(r, "txtFB_FR_Name")));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -281,7 +246,7 @@ public class FacebookTests : GameTest, IDisposable
 		Player.Seconds(1);
 		Assert.Equal(0, fbModule.sentRequestCount);
 		Assert.Contains(FlurryAnalytics.events, e => Event(e, "Facebook Out Of Energy", "Ask_Friends_Action", "Number Of Request Sent 000"));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -299,7 +264,7 @@ public class FacebookTests : GameTest, IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt("InvitedOnce"));
 		Assert.Equal(coins, s_mainCamera.Coins);
 		Assert.Equal(gems, s_mainCamera.Gems);
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -319,7 +284,7 @@ public class FacebookTests : GameTest, IDisposable
 		Assert.Equal(new[] { "send/1", "ticket/9" }, fbModule.appRequestsData.Select(r => r.type + "/" + r.lab));
 		Assert.Equal(new[] { "r1", "r3" }, FacebookService.requests.Select(r => r.id));
 		Assert.Equal(1, PlayerPrefs.GetInt("ticketsAccepted"));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -345,7 +310,7 @@ public class FacebookTests : GameTest, IDisposable
 		Assert.Equal("me/feed: I Just Passed Level 5 And Got Ahead Of You With Score Of 12,500.", FacebookService.posts.Last());
 		Assert.Null(GameObject.Find("FB_BragFriendList"));
 		Assert.Contains(FlurryAnalytics.events, e => Event(e, "Facebook Brag Friends", "Brag_Friends_By", "Level Beat"));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -383,6 +348,6 @@ public class FacebookTests : GameTest, IDisposable
 		Player.Frames(2);
 		Assert.Equal(new[] { "me/feed: I Just Beat Level 7 With New High Score Of 4,000 Points And Got 3 Stars." }, FacebookService.posts);
 		Assert.Equal("Successfully Posted On Facebook.", Text(GameObject.Find("goal_notIntroduced(Clone)").transform, "goal_text"));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 }

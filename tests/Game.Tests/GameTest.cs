@@ -45,7 +45,8 @@ public abstract class GameTest : IDisposable
 		Directory.Delete(folder, true);
 	}
 
-	protected IEnumerable<string> Errors { get { return Player.Log.Where(l => l.StartsWith("ERROR") && !l.Contains("has no receiver")); } }
+	// the exceptions the game's scripts threw (Unity logs them; the game's own Debug.LogError notes don't count)
+	protected IEnumerable<string> Errors { get { return Player.Log.Where(l => l.StartsWith("ERROR") && l.Contains("Exception")); } }
 
 	// the first value of a query on the game's database
 	protected object Query(string sql)

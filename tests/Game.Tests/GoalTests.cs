@@ -34,7 +34,7 @@ public class GoalTests : BoostGameTest
 	{
 		PlayerPrefs.SetInt("goalPrefs_4", 14);
 
-		BootToMenu();
+		Scene.Boot();
 		Assert.Equal(new[] { 1, 2, 3, 4 }, GoalIds());
 		Assert.True(Other("goal_achieved").activeSelf);
 		Player.Seconds(5f);
@@ -55,7 +55,7 @@ public class GoalTests : BoostGameTest
 	public void Goals_reached_on_one_play_are_each_rewarded_once_and_the_goals_left_stay_listed()
 	{
 		BoostPrefabs(15);
-		BootToMenu();
+		Scene.Boot();
 		Query("update goalInfo set status = 1 where id not in (12, 20, 21, 22)");
 		Relaunch(() =>
 		{
@@ -83,7 +83,7 @@ public class GoalTests : BoostGameTest
 	[Fact]
 	public void A_goal_item_scrolled_off_shows_its_text_again_when_scrolled_back()
 	{
-		BootToMenu();
+		Scene.Boot();
 		GameObject item = OpenGoalScreen().transform.Find("list/notcompleted2").gameObject;
 
 		item.SendMessage("OnBecameInvisible");
@@ -99,7 +99,7 @@ public class GoalTests : BoostGameTest
 	public void Tapping_the_lab_stars_goal_with_all_stars_completes_it_and_opens_the_boost_screen()
 	{
 		BoostPrefabs(15);
-		BootToMenu();
+		Scene.Boot();
 		Query("update goalInfo set status = 1 where id < 40");
 		Relaunch(() =>
 		{

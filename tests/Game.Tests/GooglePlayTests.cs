@@ -6,21 +6,13 @@ using UnityEngine;
 using Xunit;
 
 // Google Play: s_touch_handler's buttons, the sign-in pop-ups and GameServices, over Prime31's PlayGameServices
-public class GooglePlayTests : GameTest, IDisposable
+public class GooglePlayTests : GameTest
 {
 	GameObject button;
-
-	public new void Dispose()
-	{
-		base.Dispose();
-		PlayGameServices.signedIn = false;
-	}
 
 	// the main menu, online and signed out, with btn_G+ and the pop-ups a sign-in opens
 	void Menu()
 	{
-		PlayGameServices.signedIn = false;
-		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" });
 		Scene.Boot();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		GameObject menu = GameObject.Find("menu");
@@ -72,13 +64,6 @@ public class GooglePlayTests : GameTest, IDisposable
 		script.GetType().GetField("hit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(script, new RaycastHit { collider = target.GetComponent<Collider>() });
 	}
 
-	// no error but the notes the game logs on purpose ("GPGS ::: ...", "inside callGPGSPopUp ...")
-	void NoFaults()
-	{
-		string[] faults = Errors.Where(l => !l.StartsWith("ERROR: GPGS :::") && !l.StartsWith("ERROR: inside callGPGSPopUp")).ToArray();
-		Assert.True(faults.Length == 0, string.Join("\n", faults));
-	}
-
 	static string Title(GameObject alert) { return alert.transform.FindChild("title_text").GetComponent<tk2dTextMesh>().committedText; }
 
 	[Fact]
@@ -95,7 +80,7 @@ public class GooglePlayTests : GameTest, IDisposable
 		Assert.Equal("logged_in", PlayerPrefs.GetString("GPGS_status"));
 		Assert.Null(GameObject.Find("FB_Loading(Clone)"));
 		Assert.Equal(new[] { "Login Successfully" }, GameObject.FindObjectsOfType<s_notEnoughNote>().Select(n => Title(n.gameObject)));
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	static string[] Notes() { return GameObject.FindObjectsOfType<s_notEnoughNote>().Select(n => Title(n.gameObject)).ToArray(); }
@@ -129,7 +114,7 @@ public class GooglePlayTests : GameTest, IDisposable
 		popup.SendMessage("buttonClick");
 		Player.Seconds(3);
 		Assert.Equal(coins + 30, s_mainCamera.Coins);
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -149,7 +134,7 @@ public class GooglePlayTests : GameTest, IDisposable
 		Camera.main.SendMessage("Btn_Clicked", board);
 		Player.Seconds(5);
 		Assert.False(PlayGameServices.isSignedIn());
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -168,6 +153,6 @@ public class GooglePlayTests : GameTest, IDisposable
 		Assert.False(PlayGameServices.isSignedIn());
 		Assert.False(popup);
 		Assert.NotNull(GameObject.Find("alertPopup(Clone)").GetComponent<s_connectionError>());
-		NoFaults();
+		Assert.Empty(Errors);
 	}
 }

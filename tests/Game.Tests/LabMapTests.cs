@@ -13,8 +13,6 @@ class ShopPage : MonoBehaviour
 // job 4: the lab map: labs with their stars, scroll, open a lab, a locked lab's Lab Pass and the Halloween lab
 public class LabMapTests : MenuTest
 {
-	// LabUnlock logs its state with Debug.LogError: only exceptions count here
-	IEnumerable<string> Faults { get { return Errors.Where(e => e.Contains("Exception")); } }
 
 	static Transform Lab(string path) { return GameObject.Find("main_design").transform.FindChild(path); }
 
@@ -197,6 +195,6 @@ public class LabMapTests : MenuTest
 		}
 		else
 			Assert.Equal(3, ShopPage.page);
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 }

@@ -4,16 +4,8 @@ using UnityEngine;
 using Xunit;
 using static Screens;
 
-public class LevelCompleteTests : GameTest, IDisposable
+public class LevelCompleteTests : GameTest
 {
-	// the lab-unlock flag the menu clears when it plays the unlock, and the pause the panel sets: as a launch has them
-	void IDisposable.Dispose()
-	{
-		s_menu.episod_unlocked = false;
-		scr_MC_Play.Pause_active = 0;
-		Dispose();
-	}
-
 	// the star bursts and the best-score burst that PoolManager spawns from Resources
 	static void RegisterBursts()
 	{

@@ -4,19 +4,8 @@ using UnityEngine;
 using Xunit;
 using static Screens;
 
-public class LevelFailedTests : GameTest, IDisposable
+public class LevelFailedTests : GameTest
 {
-	// a failed screen left open still listens for the video ad's end: closed here, as leaving the level does, and
-	// the play state set back to a launch's
-	void IDisposable.Dispose()
-	{
-		foreach (s_level_failed panel in UnityEngine.Object.FindObjectsOfType<s_level_failed>())
-			panel.gameObject.SetActive(false);
-		scr_MC_Play.game_mode = 0;
-		scr_MC_Play.Pause_active = 0;
-		Dispose();
-	}
-
 	// prefab/level_failed with the children s_level_failed looks up
 	static void RegisterLevelFailed()
 	{

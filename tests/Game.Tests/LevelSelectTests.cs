@@ -25,13 +25,6 @@ static class MenuScreens
 		return t.gameObject;
 	}
 
-	// the screens' black backgrounds that the popups fade in and out
-	public static void Backs()
-	{
-		foreach (string p in new[] { "balck_back", "FB_Black" })
-			At(GameObject.Find("otherScreen").transform, p, typeof(Renderer));
-	}
-
 	public static GameObject Menu(string path, params Type[] components) { return At(GameObject.Find("menu").transform, path, components); }
 
 	// the level screen under the menu, closed, with its 20 level buttons (child 1 of a button is its background/lock)
@@ -80,13 +73,6 @@ static class MenuScreens
 		At(pop.transform, "btn_ok", typeof(tk2dSprite));
 		At(pop.transform, "btn_ok/text", typeof(tk2dTextMesh));
 	}
-
-	// the game's audio assets the menu music switches between
-	public static void Music()
-	{
-		foreach (string n in new[] { "MainScreenBG", "GameplayBG-ZR", "IndianBG1", "halloweenBG" })
-			Player.Register(n, new AudioClip { name = n });
-	}
 }
 
 // stands for the boost screen's script: records the message the level select sends it
@@ -96,24 +82,14 @@ class PowerScreen : MonoBehaviour
 	void checkForPowerUnlock() { checks++; }
 }
 
-// a test of the menu screens: boots with the level screen, the black backgrounds, the alert and the music built; puts
-// back after it the statics that a launch starts fresh and these screens leave set
-public abstract class MenuTest : GameTest, IDisposable
+// a test of the menu screens: boots with the level screen and the alert built
+public abstract class MenuTest : GameTest
 {
 	protected static void Boot()
 	{
-		MenuScreens.Music();
 		Scene.Boot();
 		MenuScreens.LevelScreen();
-		MenuScreens.Backs();
 		MenuScreens.Alert("prefab/alertPopup");
-	}
-
-	void IDisposable.Dispose()
-	{
-		SocialHandler.specialMode = string.Empty;
-		s_levelPower.levelPower_Active = false;
-		Dispose();
 	}
 }
 

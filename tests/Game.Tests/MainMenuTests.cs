@@ -9,34 +9,6 @@ using Xunit;
 // the main menu after boot, with the named objects that the menu's buttons and pop-ups look up
 public abstract class MenuGameTest : GameTest
 {
-	// boots to the main menu as Scene.Boot does; the main level's scene also holds what the pop-ups look up: the black
-	// backs' renderers and the goal banner (otherScreen/goal_achieved), and the menu's music clips exist
-	protected static void BootToMenu()
-	{
-		foreach (string clip in new[] { "MainScreenBG", "GameplayBG-ZR", "halloweenBG", "IndianBG1", "MainButton" })
-			Player.Register(clip, new AudioClip { name = clip });
-		FlurryAnalytics.events.Clear();
-		// the game's statics as a fresh launch has them (the player is reset between tests, the game's classes are not)
-		scr_MC_Play.game_mode = scr_MC_Play.zombiTarget = scr_MC_Play.Pause_active = scr_CannonMove.powerCut = 0;
-		scr_CannonMove.TotalZombies = 0;
-		s_pause.InstructionsOnScreen = s_Quit_Confirm.quitCalled = 0;
-		s_levelPower.totalCoins = s_levelPower.totalGems = 0;
-		s_levelPower.level_power_flag = s_levelPower.levelPower_Active = false;
-		GameObject load = Scene.Build();
-		for (int i = 0; i < 30 * 60 && load; i++)
-		{
-			Player.Frame();
-			if (Player.LoadedLevel == "LevelPlayMode" && GameObject.Find("menu") == null)
-			{
-				Scene.Make("otherScreen/balck_back", typeof(Renderer));
-				Scene.Make("otherScreen/FB_Black", typeof(Renderer));
-				Scene.Make("otherScreen/goal_achieved", typeof(AudioSource)).SetActive(false);
-				Scene.LevelPlayMode();
-			}
-		}
-		Player.Frames(30);
-	}
-
 	// quits and launches again on the same folder, with the prefabs registered again
 	protected static void Relaunch(Action prefabs)
 	{
@@ -46,7 +18,7 @@ public abstract class MenuGameTest : GameTest
 		Player.Reset();
 		Application.persistentDataPath = folder;
 		prefabs();
-		BootToMenu();
+		Scene.Boot();
 	}
 
 	protected static GameObject Other(string name) { return GameObject.Find("otherScreen").transform.FindChild(name).gameObject; }
@@ -121,7 +93,7 @@ public class MainMenuTests : MenuGameTest
 	[InlineData("btn_gems", 2, "gemsIAPLocation")]
 	public void Coins_and_gems_buttons_open_the_shop_on_their_page(string button, int page, string location)
 	{
-		BootToMenu();
+		Scene.Boot();
 		GameObject inapp = Other("inapp");
 		inapp.SetActive(false);
 		ShopPages shop = inapp.AddComponent<ShopPages>();
@@ -139,7 +111,7 @@ public class MainMenuTests : MenuGameTest
 	[Fact]
 	public void Energy_button_offers_energy_by_what_is_left()
 	{
-		BootToMenu();
+		Scene.Boot();
 		Prefab("prefab/WantMoreEnergy");
 		Prefab("prefab/ReloadFreeEnergy");
 		Prefab("prefab/energy_pop_up");
@@ -172,7 +144,7 @@ public class MainMenuTests : MenuGameTest
 	[Fact]
 	public void Settings_open_from_the_menu_and_sound_and_music_stay_as_set()
 	{
-		BootToMenu();
+		Scene.Boot();
 		Prefab("prefab/SettingScreen");
 
 		Tap("menu/main_screen", "btn_settings");
@@ -193,7 +165,7 @@ public class MainMenuTests : MenuGameTest
 	[Fact]
 	public void Rate_button_opens_the_store_page_online_and_a_connection_error_offline()
 	{
-		BootToMenu();
+		Scene.Boot();
 		Prefab("prefab/alertPopup", Alert);
 
 		Tap("menu/main_screen", "btn_rateMain");
@@ -230,7 +202,7 @@ public class MainMenuTests : MenuGameTest
 			feedback.SubmissionText = At(go, "img-txtBG/Canvas/InputField", typeof(InputField)).GetComponent<InputField>();
 			feedback.btndisable = At(go, "btn_disable");
 		});
-		BootToMenu();
+		Scene.Boot();
 		PlayerPrefs.SetInt("sessionCount", 2);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Camera.main.SendMessage("OnApplicationPause", true);
@@ -286,7 +258,7 @@ public class MainMenuTests : MenuGameTest
 	[Fact]
 	public void Reset_no_keeps_the_progress_and_yes_clears_it_and_restarts()
 	{
-		BootToMenu();
+		Scene.Boot();
 		Prefab("prefab/SettingScreen");
 		Prefab("prefab/alertPopup", Alert);
 		Tap("menu/main_screen", "btn_settings");
@@ -322,7 +294,7 @@ public class MainMenuTests : MenuGameTest
 	[Fact]
 	public void Restore_answer_shows_its_result_over_the_settings_and_ok_closes_it()
 	{
-		BootToMenu();
+		Scene.Boot();
 		Prefab("prefab/SettingScreen");
 		Prefab("prefab/alertPopup", Alert);
 		Tap("menu/main_screen", "btn_settings");

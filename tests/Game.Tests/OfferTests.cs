@@ -5,7 +5,7 @@ using PlayHaven;
 using UnityEngine;
 using Xunit;
 
-public class OfferTests : ShopTest
+public class OfferTests : GameTest
 {
 	// PlayHaven's answer when the player taps the offer's purchase button (the stand-in itself only reports no content)
 	static void PurchasePresented(string productIdentifier)
@@ -36,7 +36,7 @@ public class OfferTests : ShopTest
 		foreach (int i in offered)
 			Assert.Equal("$" + s_mainCamera.mlist_inappPricesGems[i - 1].discount_val[4], Shops.Text(shop, "mainContainer/btnGemsId_0" + i + "/coin_id_0" + i));
 		Assert.Equal("offer_5_regular_shark", PlayerPrefs.GetString("clickedPlayHeavenOffer"));
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 		UnityEngine.Object.DestroyImmediate(listener);
 	}
 
@@ -66,6 +66,6 @@ public class OfferTests : ShopTest
 		ad.SetActive(true);
 
 		Assert.False(ad.activeSelf);
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 }

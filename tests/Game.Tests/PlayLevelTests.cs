@@ -44,8 +44,6 @@ public static class PlayScene
 			Player.Register("Level-" + id, Resources.Load("Level-1"));
 
 		Camera.main.gameObject.AddComponent<PixelManager>();
-		GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject.AddComponent<Renderer>();
-		GameObject.Find("menu").audio.clip = new AudioClip { name = "MainScreenBG" };
 		string top = "main/gameplay_top/";
 		Scene.Make(top + "Score", typeof(tk2dTextMesh));
 		Scene.Make(top + "target_text/Targets", typeof(tk2dTextMesh));

@@ -59,11 +59,8 @@ static class Shops
 	// the main menu with the shop component on otherScreen/inapp, online
 	public static GameObject Boot(Type shop)
 	{
-		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" });
 		Scene.Boot();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		GameObject.Find("otherScreen/FB_Black").AddComponent<Renderer>();
-		GameObject.Find("otherScreen/balck_back").AddComponent<Renderer>();
 		RegisterAlert();
 		Register("prefab/coins_inApp", "btnCoinsId_", 6);
 		Register("prefab/gems_inApp", "btnGemsId_", 6);
@@ -76,24 +73,7 @@ static class Shops
 	public static string Text(GameObject root, string path) { return root.transform.Find(path).GetComponent<tk2dTextMesh>().committedText; }
 }
 
-// the shop jobs' tests: errors other than the shops' own "INAPP Test" traces, and the statics a purchase or an offer leaves
-// set until the player's next tap, cleared for the next test
-public abstract class ShopTest : GameTest, IDisposable
-{
-	protected IEnumerable<string> Faults { get { return Errors.Where(e => !e.StartsWith("ERROR: INAPP Test")); } }
-
-	public new void Dispose()
-	{
-		Prime31.Billing.testPaid = false;
-		ShopDetails_Weapon.purchaseFailed = false;
-		ShopDetails_Weapon.last_Screen = string.Empty;
-		s_newOffers.mlistOffer_CoinGems = s_newOffers.mlistOffer_Zombies = null;
-		PlayHeavenEventListener.callingScreen = null;
-		base.Dispose();
-	}
-}
-
-public class ShopTests : ShopTest
+public class ShopTests : GameTest
 {
 	static GameObject Open(GameObject inapp, string button)
 	{
@@ -126,7 +106,7 @@ public class ShopTests : ShopTest
 		Assert.Equal("com.lannolin.zr.coins3 Coins 3.99", Query("select inapp_Id||' '||inapp_Type||' '||inapp_Price from inapp_history"));
 		Assert.Equal("Purchase Failed!", Shops.Text(GameObject.Find("alertpopup(Clone)"), "title_text"));
 		Assert.Equal(0, PlayerPrefs.GetInt("ClickedInappValue"));
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -145,7 +125,7 @@ public class ShopTests : ShopTest
 		Assert.Equal("com.lannolin.zr.gems2 Gems 1.99 Success", Query("select group_concat(inapp_Id||' '||inapp_Type||' '||inapp_Price||' '||inapp_Result) from inapp_history"));
 		Assert.Equal(4L, QueryInt("select category_id from user_Category"));
 		Assert.Equal("You Have successfully Purchased\n22 Gems.", Shops.Text(GameObject.Find("alertpopup(Clone)"), "message_text"));
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 
 	// a Lab Pass (LabUnlock_popup answers InappPurchaseCompleted to the camera) after a failed gems purchase in either shop
@@ -167,6 +147,6 @@ public class ShopTests : ShopTest
 		Assert.Equal("episod", UnityEngine.Object.FindObjectOfType<s_congratulations>().unit);
 		Assert.Equal("LabPass", Query("select inapp_Type from inapp_history where inapp_Result = 'Success'"));
 		Assert.Contains(Prime31.FlurryAnalytics.events, e => e.name == "Facebook Lab Pass");
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 }

@@ -133,9 +133,7 @@ public class UtilityTests : GameTest
 	[Fact]
 	public void A_popup_marked_not_to_destroy_is_put_aside_when_it_closes()
 	{
-		Player.Register("MainScreenBG", new AudioClip { name = "MainScreenBG" });
 		Scene.Boot();
-		GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject.AddComponent<MeshRenderer>();
 		GameObject kept = new GameObject("kept"), dropped = new GameObject("dropped");
 		kept.AddComponent<s_doNotDestroy>();
 

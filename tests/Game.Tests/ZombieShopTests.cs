@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ZombieShopTests : ShopTest
+public class ZombieShopTests : GameTest
 {
 	// the zombie shop as s_getmoreZombies opens it, and a tap on a pack's buy button (the touch code's hit)
 	static GameObject OpenAndBuy(string pack)
@@ -33,7 +33,7 @@ public class ZombieShopTests : ShopTest
 		Assert.Equal("com.lannolin.zr.zp2 Zombie_Pack 1.99", Query("select inapp_Id||' '||inapp_Type||' '||inapp_Price from inapp_history"));
 		Assert.NotNull(GameObject.Find("alertpopup(Clone)").GetComponent<s_closeZombieShop>());
 		Assert.Equal("Purchase Failed!", Shops.Text(GameObject.Find("alertpopup(Clone)"), "title_text"));
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -47,7 +47,7 @@ public class ZombieShopTests : ShopTest
 		Assert.Equal("com.lannolin.zr.zp3 Zombie_Pack 3.99 Success", Query("select group_concat(inapp_Id||' '||inapp_Type||' '||inapp_Price||' '||inapp_Result) from inapp_history"));
 		Assert.Equal("You Have successfully Purchased\n30 Zombies.", Shops.Text(GameObject.Find("alertpopup(Clone)"), "message_text"));
 		Assert.Equal(2, s_userCategory.mlist_userCategory[0].userType);
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 
 	// prefab/newZombieUnlock, which s_levelPower instantiates at levels 10, 22, 36, 49, 62, 75
@@ -97,6 +97,6 @@ public class ZombieShopTests : ShopTest
 
 		Assert.False(unlock);
 		Assert.True(power.activeSelf);
-		Assert.Empty(Faults);
+		Assert.Empty(Errors);
 	}
 }
