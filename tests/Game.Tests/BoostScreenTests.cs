@@ -15,63 +15,63 @@ public abstract class BoostGameTest : MenuGameTest
 		Prefab("power_screen", go =>
 		{
 			go.AddComponent<AudioSource>();
-			At(go, "level_text", typeof(tk2dTextMesh));
-			At(go, "mainContainer/arrowOnPlay", typeof(tk2dSprite));
-			At(go, "mainContainer/fb_open");
-			At(go, "mainContainer/btn_play/energy_image");
-			At(go, "mainContainer/btn_play", typeof(tk2dSlicedSprite), typeof(BoxCollider));
-			At(go, "mainContainer/btn_help", typeof(tk2dSprite));
-			At(go, "mainContainer/btn_back_power");
-			At(go, "mainContainer/btn_fbmail_power/txt_back");
-			At(go, "mainContainer/btn_fbmail_power/text_social_media", typeof(tk2dTextMesh));
+			Child(go, "level_text", typeof(tk2dTextMesh));
+			Child(go, "mainContainer/arrowOnPlay", typeof(tk2dSprite));
+			Child(go, "mainContainer/fb_open");
+			Child(go, "mainContainer/btn_play/energy_image");
+			Child(go, "mainContainer/btn_play", typeof(tk2dSlicedSprite), typeof(BoxCollider));
+			Child(go, "mainContainer/btn_help", typeof(tk2dSprite));
+			Child(go, "mainContainer/btn_back_power");
+			Child(go, "mainContainer/btn_fbmail_power/txt_back");
+			Child(go, "mainContainer/btn_fbmail_power/text_social_media", typeof(tk2dTextMesh));
 			for (int i = 1; i <= 5; i++)
-				At(go, "mainContainer/power_" + i + "/btn_Locked");
-			At(go, "facebook_panel");
-			At(go, "buttons/btn_energy", typeof(tk2dSprite));
-			At(go, "buttons/btn_energy/text_energy", typeof(tk2dTextMesh));
-			At(go, "buttons/btn_energy/plus_energy", typeof(tk2dSprite));
-			At(go, "buttons/btn_energy/text_energy_time", typeof(tk2dTextMesh));
-			At(go, "buttons/btn_coins/text_coins", typeof(tk2dTextMesh));
-			At(go, "buttons/btn_gems/text_gems", typeof(tk2dTextMesh));
-			At(go, "btn_goal_power/btn_achievements", typeof(tk2dSprite));
-			At(go, "btn_goal_power/btn_leaderBoard", typeof(tk2dSprite));
-			At(go, "btn_goal_power", typeof(tk2dSprite));
+				Child(go, "mainContainer/power_" + i + "/btn_Locked");
+			Child(go, "facebook_panel");
+			Child(go, "buttons/btn_energy", typeof(tk2dSprite));
+			Child(go, "buttons/btn_energy/text_energy", typeof(tk2dTextMesh));
+			Child(go, "buttons/btn_energy/plus_energy", typeof(tk2dSprite));
+			Child(go, "buttons/btn_energy/text_energy_time", typeof(tk2dTextMesh));
+			Child(go, "buttons/btn_coins/text_coins", typeof(tk2dTextMesh));
+			Child(go, "buttons/btn_gems/text_gems", typeof(tk2dTextMesh));
+			Child(go, "btn_goal_power/btn_achievements", typeof(tk2dSprite));
+			Child(go, "btn_goal_power/btn_leaderBoard", typeof(tk2dSprite));
+			Child(go, "btn_goal_power", typeof(tk2dSprite));
 			GameObject[] power = boosts.Select(b =>
 			{
-				At(go, b + "/btn_plus", typeof(tk2dSprite));
-				At(go, b + "/power_bg", typeof(tk2dSprite));
-				At(go, b + "/price/currency", typeof(tk2dSprite));
-				At(go, b + "/price/price_text", typeof(tk2dTextMesh));
-				return At(go, b);
+				Child(go, b + "/btn_plus", typeof(tk2dSprite));
+				Child(go, b + "/power_bg", typeof(tk2dSprite));
+				Child(go, b + "/price/currency", typeof(tk2dSprite));
+				Child(go, b + "/price/price_text", typeof(tk2dTextMesh));
+				return Child(go, b);
 			}).ToArray();
 			go.AddComponent<s_doNotDestroy>();
 			go.AddComponent<s_levelPower>().power = power;
 		});
 		Prefab("FB_Prefeb/FB_FR_Ranking", go =>
 		{
-			At(go, "fb_imageContainer/Cube", typeof(Renderer));
-			At(go, "fb_imageContainer/fb_level_no", typeof(tk2dTextMesh));
-			At(go, "fb_message_text", typeof(tk2dTextMesh));
-			At(go, "fb_btn/button_text", typeof(tk2dTextMesh));
+			Child(go, "fb_imageContainer/Cube", typeof(Renderer));
+			Child(go, "fb_imageContainer/fb_level_no", typeof(tk2dTextMesh));
+			Child(go, "fb_message_text", typeof(tk2dTextMesh));
+			Child(go, "fb_btn/button_text", typeof(tk2dTextMesh));
 		});
 		Prefab("0_energy_popup", go =>
 		{
-			At(go, "sprite/message_text", typeof(tk2dTextMesh));
-			At(go, "sprite/redArrow", typeof(tk2dSprite));
-			At(go, "taptoconti");
+			Child(go, "sprite/message_text", typeof(tk2dTextMesh));
+			Child(go, "sprite/redArrow", typeof(tk2dSprite));
+			Child(go, "taptoconti");
 		});
 		// the gameplay screen and the level's file (in the level editor's format) with its one object
 		Prefab("main", go =>
 		{
 			foreach (string part in new[] { "back", "top" })
-				At(go, "gameplay_top/" + part, typeof(Renderer));
+				Child(go, "gameplay_top/" + part, typeof(Renderer));
 			foreach (string part in new[] { "Score", "Targets" })
-				At(go, "gameplay_top/" + part, typeof(tk2dTextMesh));
+				Child(go, "gameplay_top/" + part, typeof(tk2dTextMesh));
 			foreach (string part in new[] { "pause", "BtnPowers", "p_Lables" })
-				At(go, "gameplay_top/" + part);
+				Child(go, "gameplay_top/" + part);
 		});
 		// the level's one weapon, a saw, which counts itself a target
-		Prefab("p_Saw", saw => At(saw, "saw", typeof(tk2dSprite), typeof(AudioSource), typeof(scr_Saw)).tag = "p_Saw").AddComponent<Animation>();
+		Prefab("p_Saw", saw => Child(saw, "saw", typeof(tk2dSprite), typeof(AudioSource), typeof(scr_Saw)).tag = "p_Saw").AddComponent<Animation>();
 		Player.Register("Zombie Kill/ZombieCut-Gore", new AudioClip { name = "ZombieCut-Gore" });
 		Player.Register("Level-" + level, new TextAsset("<Resources><Level><Object name=\"p_Saw\"><Position x=\"5\" y=\"-1\" z=\"-1\" />"
 			+ "<Rotation x=\"0\" y=\"0\" z=\"0\" /><Scale x=\"1\" y=\"1\" z=\"1\" /></Object></Level></Resources>"));
@@ -83,16 +83,16 @@ public abstract class BoostGameTest : MenuGameTest
 		Prefab("prefab/powerUnlocked", go =>
 		{
 			go.AddComponent<AudioSource>();
-			At(go, "BG", typeof(tk2dSprite));
-			At(go, "title_text", typeof(tk2dTextMesh));
-			At(go, "msg_text", typeof(tk2dTextMesh));
-			At(go, "btn_continue", typeof(tk2dSprite));
-			At(go, "btn_continue/btn_text", typeof(tk2dTextMesh));
-			At(go, "activePower", typeof(tk2dSprite));
-			At(go, "activePower/rays/ray", typeof(tk2dSprite));
-			At(go, "inactivePower/power-left", typeof(tk2dSprite));
-			At(go, "inactivePower/power-right", typeof(tk2dSprite));
-			At(go, "unlocked_power");
+			Child(go, "BG", typeof(tk2dSprite));
+			Child(go, "title_text", typeof(tk2dTextMesh));
+			Child(go, "msg_text", typeof(tk2dTextMesh));
+			Child(go, "btn_continue", typeof(tk2dSprite));
+			Child(go, "btn_continue/btn_text", typeof(tk2dTextMesh));
+			Child(go, "activePower", typeof(tk2dSprite));
+			Child(go, "activePower/rays/ray", typeof(tk2dSprite));
+			Child(go, "inactivePower/power-left", typeof(tk2dSprite));
+			Child(go, "inactivePower/power-right", typeof(tk2dSprite));
+			Child(go, "unlocked_power");
 			go.AddComponent<s_newPowerUnlocked>();
 		});
 	}
@@ -101,27 +101,27 @@ public abstract class BoostGameTest : MenuGameTest
 	// level goes back to; built hidden, as the boost screen is opened over it
 	protected static GameObject LevelScreen()
 	{
-		GameObject screen = At(GameObject.Find("menu"), "level_screen");
+		GameObject screen = Child(GameObject.Find("menu"), "level_screen");
 		screen.SetActive(false);
-		At(screen, "main_bg");
-		At(screen, "active_level", typeof(tk2dSprite));
-		At(screen, "active_level/glow", typeof(tk2dSprite));
-		At(screen, "paging_1", typeof(tk2dSprite));
-		At(screen, "paging_2", typeof(tk2dSprite));
-		At(screen, "star/text", typeof(tk2dTextMesh));
-		At(screen, "title_image", typeof(tk2dSprite));
+		Child(screen, "main_bg");
+		Child(screen, "active_level", typeof(tk2dSprite));
+		Child(screen, "active_level/glow", typeof(tk2dSprite));
+		Child(screen, "paging_1", typeof(tk2dSprite));
+		Child(screen, "paging_2", typeof(tk2dSprite));
+		Child(screen, "star/text", typeof(tk2dTextMesh));
+		Child(screen, "title_image", typeof(tk2dSprite));
 		foreach (string side in new[] { "btn_next_bottomRight", "btn_next_bottomLeft" })
-			At(screen, "level_select/" + side + "/arrow");
+			Child(screen, "level_select/" + side + "/arrow");
 		for (int i = 1; i <= 20; i++)
 		{
 			string level = "level_select/level_container/level_" + i;
-			At(screen, level + "/text_" + i, typeof(tk2dTextMesh));
-			At(screen, level + "/bg", typeof(tk2dSprite));
+			Child(screen, level + "/text_" + i, typeof(tk2dTextMesh));
+			Child(screen, level + "/bg", typeof(tk2dSprite));
 			for (int star = 1; star <= 3; star++)
-				At(screen, level + "/2_star/star_" + star, typeof(tk2dSprite));
+				Child(screen, level + "/2_star/star_" + star, typeof(tk2dSprite));
 		}
-		At(screen, "level_select", typeof(s_level));
-		At(screen, "level_select/level_container", typeof(s_level_lock));
+		Child(screen, "level_select", typeof(s_level));
+		Child(screen, "level_select/level_container", typeof(s_level_lock));
 		return screen;
 	}
 
@@ -169,20 +169,20 @@ public abstract class BoostGameTest : MenuGameTest
 		Prefab("prefab/pause", go =>
 		{
 			go.AddComponent<AudioSource>();
-			At(go, "btn_lessGore", typeof(tk2dSprite));
-			At(go, "btn_lessGore/status_text", typeof(tk2dTextMesh));
+			Child(go, "btn_lessGore", typeof(tk2dSprite));
+			Child(go, "btn_lessGore/status_text", typeof(tk2dTextMesh));
 			foreach (string b in new[] { "btn_music_on", "btn_sound_on" })
-				At(go, b, typeof(tk2dSprite));
+				Child(go, b, typeof(tk2dSprite));
 			foreach (string b in new[] { "btn_resume", "btn_replay", "btn_levels", "btn_settings" })
-				At(go, b);
+				Child(go, b);
 			go.AddComponent<s_pause>();
 		});
 		Prefab("prefab/p_quit_confirm", go =>
 		{
 			go.AddComponent<AudioSource>();
-			At(go, "message_text", typeof(tk2dTextMesh));
-			At(go, "btn_yes");
-			At(go, "btn_no");
+			Child(go, "message_text", typeof(tk2dTextMesh));
+			Child(go, "btn_yes");
+			Child(go, "btn_no");
 			go.AddComponent<s_Quit_Confirm>();
 		});
 		GameObject screen = OpenBoostScreen(level);
@@ -295,8 +295,8 @@ public class BoostScreenTests : BoostGameTest
 		{
 			go.AddComponent<AudioSource>();
 			for (int i = 1; i <= 5; i++)
-				At(go, "powerInfo_" + i);
-			At(go, "btn_close");
+				Child(go, "powerInfo_" + i);
+			Child(go, "btn_close");
 			go.AddComponent<s_powerBoostHelp>();
 		});
 		GameObject screen = OpenBoostScreen(15);

@@ -12,19 +12,9 @@ public class EnergyPopupTests : GameTest
 		foreach (string spec in children)
 		{
 			string[] p = spec.Split('=');
-			Transform t = root.transform;
-			foreach (string name in p[0].Split('/'))
-			{
-				Transform c = t.FindChild(name);
-				if (c == null)
-				{
-					c = new GameObject(name).transform;
-					c.parent = t;
-				}
-				t = c;
-			}
+			GameObject go = Child(root, p[0]);
 			if (p.Length > 1)
-				t.gameObject.AddComponent(p[1] == "T" ? typeof(tk2dTextMesh) : p[1] == "S" ? typeof(tk2dSprite) : p[1] == "L" ? typeof(tk2dSlicedSprite) : typeof(Renderer));
+				go.AddComponent(p[1] == "T" ? typeof(tk2dTextMesh) : p[1] == "S" ? typeof(tk2dSprite) : p[1] == "L" ? typeof(tk2dSlicedSprite) : typeof(Renderer));
 		}
 		return root;
 	}

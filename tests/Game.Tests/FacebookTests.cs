@@ -44,20 +44,7 @@ public class FacebookTests : GameTest
 	// the child at path under the prefab, made with its parents where missing
 	static GameObject Make(string prefab, string path, params Type[] components)
 	{
-		Transform t = ((GameObject)Resources.Load(prefab)).transform;
-		foreach (string part in path.Split('/'))
-		{
-			Transform c = t.FindChild(part);
-			if (c == null)
-			{
-				c = new GameObject(part).transform;
-				c.parent = t;
-			}
-			t = c;
-		}
-		foreach (Type type in components)
-			t.gameObject.AddComponent(type);
-		return t.gameObject;
+		return Child((GameObject)Resources.Load(prefab), path, components);
 	}
 
 	// the main menu, online, with h_FBLoadData on "menu"; loggedIn: a returning player, logged in with these friends

@@ -48,6 +48,26 @@ public abstract class GameTest : IDisposable
 	// the exceptions the game's scripts threw (Unity logs them; the game's own Debug.LogError notes don't count)
 	protected IEnumerable<string> Errors { get { return Player.Log.Where(l => l.StartsWith("ERROR") && l.Contains("Exception")); } }
 
+	// the object at a path under a parent, made with its missing parents, with the components given (where it lacks them)
+	public static GameObject Child(GameObject parent, string path, params Type[] components)
+	{
+		Transform t = parent.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform c = t.FindChild(name);
+			if (c == null)
+			{
+				c = new GameObject(name).transform;
+				c.parent = t;
+			}
+			t = c;
+		}
+		foreach (Type type in components)
+			if (t.GetComponent(type) == null)
+				t.gameObject.AddComponent(type);
+		return t.gameObject;
+	}
+
 	// the first value of a query on the game's database
 	protected object Query(string sql)
 	{

@@ -13,12 +13,12 @@ public class GoalTests : BoostGameTest
 		{
 			for (int i = 1; i <= 4; i++)
 			{
-				GameObject item = At(go, "list/notcompleted" + i, typeof(Renderer), typeof(s_goalContainers));
-				At(item, "box/mainBox");
-				At(item, "goal_text", typeof(tk2dTextMesh));
-				At(item, "reward_image", typeof(tk2dSprite));
+				GameObject item = Child(go, "list/notcompleted" + i, typeof(Renderer), typeof(s_goalContainers));
+				Child(item, "box/mainBox");
+				Child(item, "goal_text", typeof(tk2dTextMesh));
+				Child(item, "reward_image", typeof(tk2dSprite));
 			}
-			At(go, "list", typeof(AudioSource), typeof(Scroller));
+			Child(go, "list", typeof(AudioSource), typeof(Scroller));
 		});
 		Prefab("prefab/goal_notIntroduced");
 		GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefab/goalScreen"));

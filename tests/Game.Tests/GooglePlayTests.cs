@@ -39,24 +39,6 @@ public class GooglePlayTests : GameTest
 		return p;
 	}
 
-	static GameObject Child(GameObject root, string path, params Type[] components)
-	{
-		Transform t = root.transform;
-		foreach (string part in path.Split('/'))
-		{
-			Transform c = t.FindChild(part);
-			if (c == null)
-			{
-				c = new GameObject(part).transform;
-				c.parent = t;
-			}
-			t = c;
-		}
-		foreach (Type type in components)
-			t.gameObject.AddComponent(type);
-		return t.gameObject;
-	}
-
 	// a tap on a pop-up's button: the script's own raycast hit (the stand-in's hits nothing)
 	static void Hit(MonoBehaviour script, GameObject target)
 	{

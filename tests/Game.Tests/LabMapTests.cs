@@ -95,7 +95,7 @@ public class LabMapTests : MenuTest
 		Player.Register("prefab/labPass_pop_up_New", pop);
 		pop.AddComponent<AudioSource>();
 		foreach (string b in new[] { "btn_unlockwithgems", "btn_fbgems", "btn_FreeGems", "btn_close" })
-			MenuScreens.At(pop.transform, b + "/refill_text", typeof(tk2dTextMesh));
+			Child(pop, b + "/refill_text", typeof(tk2dTextMesh));
 		pop.AddComponent<LabUnlock_popup>();
 		Player.Register("prefab/episodUnlocked", new GameObject("episodUnlocked"));
 		MenuScreens.Menu("main_screen/btn_G+");
@@ -146,7 +146,7 @@ public class LabMapTests : MenuTest
 		Player.Register("prefab/labPass_pop_up_free_gems", free);
 		free.AddComponent<AudioSource>();
 		foreach (string p in new[] { "btn_fbgems/LoginOnFB", "btn_fbgems/refill_text", "btn_fbinvite/refill_text", "btn_FreeGems", "btn_close", "message_text", "message_text_2" })
-			MenuScreens.At(free.transform, p, typeof(tk2dTextMesh));
+			Child(free, p, typeof(tk2dTextMesh));
 		free.AddComponent<LabUnlock_getFreeGems>();
 		PlayerPrefs.SetInt("last_level_reached", 40);
 		Tap("episod_3");
@@ -174,7 +174,7 @@ public class LabMapTests : MenuTest
 	{
 		Boot();
 		MenuScreens.Alert("prefab/authorizePopUp");
-		MenuScreens.At(GameObject.Find("otherScreen").transform, "inapp", typeof(ShopPage));
+		Child(GameObject.Find("otherScreen"), "inapp", typeof(ShopPage));
 		ShopPage.page = 0;
 		s_mainCamera.Coins = coins;
 		Tap("episod_0");

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
-using static Screens;
 
 public class LevelCompleteTests : GameTest
 {
@@ -29,7 +28,7 @@ public class LevelCompleteTests : GameTest
 	// the level-complete panel under "menu" with the children s_level_completed and s_CBlevelCompleted look up
 	static GameObject LevelCompleted()
 	{
-		GameObject panel = Child(Popups(), "level_completed");
+		GameObject panel = Child(GameObject.Find("menu"), "level_completed");
 		StarsAndBadge(panel);
 		foreach (string text in new[] { "reward_image/coin_image/coin_text", "reward_image/gems_image/gems_text", "reward_image/energy_image/energy_text", "score_image/score", "high_score_image/high_score", "message2", "complete_text" })
 			Child(panel, text, typeof(tk2dTextMesh));
@@ -158,38 +157,5 @@ public class LevelCompleteTests : GameTest
 		Assert.Equal("0,5", PlayerPrefs.GetString("LC12Zombies_10"));
 		Assert.Equal(1, s_mainCamera.mlist_notCompletedGoals[1].currentValue);
 		Assert.Empty(Errors);
-	}
-}
-
-// what the result screens' tests build: objects at paths, and the scene's parts that opening a popup uses
-static class Screens
-{
-	// an object at a path under a parent, made with its missing parents, then its components
-	public static GameObject Child(GameObject parent, string path, params Type[] components)
-	{
-		GameObject go = parent;
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = go.transform.FindChild(name);
-			if (t == null)
-			{
-				GameObject made = new GameObject(name);
-				made.transform.parent = go.transform;
-				t = made.transform;
-			}
-			go = t.gameObject;
-		}
-		foreach (Type c in components)
-			go.AddComponent(c);
-		return go;
-	}
-
-	// the menu music and the black backdrop that s_touch_handler.OpenPopUps fades in; returns "menu"
-	public static GameObject Popups()
-	{
-		GameObject menu = GameObject.Find("menu");
-		menu.audio.clip = new AudioClip { name = "MainScreenBG" };
-		GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject.AddComponent<Renderer>();
-		return menu;
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
-using static Screens;
 
 public class LevelFailedTests : GameTest
 {
@@ -80,7 +79,7 @@ public class LevelFailedTests : GameTest
 	public void Failing_a_level_opens_the_failed_screen_and_retry_opens_the_boost_screen()
 	{
 		Scene.Boot();
-		GameObject powerScreen = Child(Popups(), "power_screen");
+		GameObject powerScreen = Child(GameObject.Find("menu"), "power_screen");
 		Child(new GameObject("main"), "gameplay_top");
 		RegisterLevelFailed();
 		Query("update levelInfo set status = 1 where id <= 12");
@@ -112,7 +111,6 @@ public class LevelFailedTests : GameTest
 	public void Failing_a_level_reached_by_next_from_the_last_lab_saves_its_own_labs_stars()
 	{
 		Scene.Boot();
-		Popups();
 		RegisterLevelFailed();
 		Query("update levelInfo set status = 1, totalStar = 3 where id between 21 and 40");
 		Query("update levelInfo set status = 1, totalStar = 2 where id = 41");
@@ -132,7 +130,6 @@ public class LevelFailedTests : GameTest
 	public void A_rescue_by_video_or_by_gems_gives_three_more_zombies()
 	{
 		Scene.Boot();
-		Popups();
 		RegisterZombieRescue();
 		Playing(12, 3000, 1);
 		Cannon();

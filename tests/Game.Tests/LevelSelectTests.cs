@@ -6,50 +6,30 @@ using Xunit;
 // the named objects of the lab map and the level select that the scripts under test look up (jobs 4 and 5)
 static class MenuScreens
 {
-	// the object at a path under a parent, made where missing (inactive where the parent is), with the components given
-	public static GameObject At(Transform parent, string path, params Type[] components)
-	{
-		Transform t = parent;
-		foreach (string name in path.Split('/'))
-		{
-			Transform c = t.FindChild(name);
-			if (c == null)
-			{
-				c = new GameObject(name).transform;
-				c.parent = t;
-			}
-			t = c;
-		}
-		foreach (Type type in components)
-			t.gameObject.AddComponent(type);
-		return t.gameObject;
-	}
-
-	public static GameObject Menu(string path, params Type[] components) { return At(GameObject.Find("menu").transform, path, components); }
+	public static GameObject Menu(string path, params Type[] components) { return GameTest.Child(GameObject.Find("menu"), path, components); }
 
 	// the level screen under the menu, closed, with its 20 level buttons (child 1 of a button is its background/lock)
 	public static GameObject LevelScreen()
 	{
 		GameObject screen = Menu("level_screen");
 		screen.SetActive(false);
-		Transform t = screen.transform;
 		foreach (string p in new[] { "paging_1", "paging_2", "title_image", "active_level", "active_level/glow" })
-			At(t, p, typeof(tk2dSprite));
-		At(t, "main_bg");
-		At(t, "star/text", typeof(tk2dTextMesh));
-		At(t, "level_select/btn_next_bottomRight/hint");
-		At(t, "level_select/btn_next_bottomLeft/hint");
+			GameTest.Child(screen, p, typeof(tk2dSprite));
+		GameTest.Child(screen, "main_bg");
+		GameTest.Child(screen, "star/text", typeof(tk2dTextMesh));
+		GameTest.Child(screen, "level_select/btn_next_bottomRight/hint");
+		GameTest.Child(screen, "level_select/btn_next_bottomLeft/hint");
 		for (int i = 1; i <= 20; i++)
 		{
-			Transform level = At(t, "level_select/level_container/level_" + i).transform;
-			At(level, "shadow");
-			At(level, "bg", typeof(tk2dSprite));
+			GameObject level = GameTest.Child(screen, "level_select/level_container/level_" + i);
+			GameTest.Child(level, "shadow");
+			GameTest.Child(level, "bg", typeof(tk2dSprite));
 			for (int s = 1; s <= 3; s++)
-				At(level, "2_star/star_" + s, typeof(tk2dSprite));
-			At(level, "text_" + i, typeof(tk2dTextMesh));
+				GameTest.Child(level, "2_star/star_" + s, typeof(tk2dSprite));
+			GameTest.Child(level, "text_" + i, typeof(tk2dTextMesh));
 		}
-		At(t, "level_select", typeof(s_level)).GetComponent<s_level>().enabled = false;
-		At(t, "level_select/level_container", typeof(s_level_lock)).GetComponent<s_level_lock>().enabled = false;
+		GameTest.Child(screen, "level_select", typeof(s_level)).GetComponent<s_level>().enabled = false;
+		GameTest.Child(screen, "level_select/level_container", typeof(s_level_lock)).GetComponent<s_level_lock>().enabled = false;
 		return screen;
 	}
 
@@ -68,10 +48,10 @@ static class MenuScreens
 		GameObject pop = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 		Player.Register(path, pop);
 		pop.AddComponent<AudioSource>();
-		At(pop.transform, "title_text", typeof(tk2dTextMesh));
-		At(pop.transform, "message_text", typeof(tk2dTextMesh));
-		At(pop.transform, "btn_ok", typeof(tk2dSprite));
-		At(pop.transform, "btn_ok/text", typeof(tk2dTextMesh));
+		GameTest.Child(pop, "title_text", typeof(tk2dTextMesh));
+		GameTest.Child(pop, "message_text", typeof(tk2dTextMesh));
+		GameTest.Child(pop, "btn_ok", typeof(tk2dSprite));
+		GameTest.Child(pop, "btn_ok/text", typeof(tk2dTextMesh));
 	}
 }
 

@@ -23,26 +23,6 @@ public abstract class MenuGameTest : GameTest
 
 	protected static GameObject Other(string name) { return GameObject.Find("otherScreen").transform.FindChild(name).gameObject; }
 
-	// the object at a path under a parent, made where missing
-	protected static GameObject At(GameObject parent, string path, params Type[] components)
-	{
-		GameObject go = parent;
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = go.transform.FindChild(name);
-			if (t == null)
-			{
-				t = new GameObject(name).transform;
-				t.parent = go.transform;
-			}
-			go = t.gameObject;
-		}
-		foreach (Type c in components)
-			if (go.GetComponent(c) == null)
-				go.AddComponent(c);
-		return go;
-	}
-
 	// a prefab registered under its path before its parts are added, so nothing runs until it is instantiated
 	protected static GameObject Prefab(string path, Action<GameObject> build = null)
 	{
@@ -56,17 +36,17 @@ public abstract class MenuGameTest : GameTest
 	// an alert pop-up (prefab/alertPopup and its kin): title, message and an OK button with its label
 	protected static void Alert(GameObject go)
 	{
-		At(go, "title_text", typeof(tk2dTextMesh));
-		At(go, "message_text", typeof(tk2dTextMesh));
-		At(go, "btn_ok", typeof(tk2dSprite));
-		At(go, "btn_ok/text", typeof(tk2dTextMesh));
+		Child(go, "title_text", typeof(tk2dTextMesh));
+		Child(go, "message_text", typeof(tk2dTextMesh));
+		Child(go, "btn_ok", typeof(tk2dSprite));
+		Child(go, "btn_ok/text", typeof(tk2dTextMesh));
 		go.AddComponent<AudioSource>();
 	}
 
 	// a tap on a menu button, as s_touch_handler's input code sends it after a hit
 	protected static GameObject Tap(string parent, string name)
 	{
-		GameObject button = At(GameObject.Find(parent), name);
+		GameObject button = Child(GameObject.Find(parent), name);
 		Camera.main.SendMessage("Btn_Clicked", button);
 		return button;
 	}
@@ -188,19 +168,19 @@ public class MainMenuTests : MenuGameTest
 		Prefab("prefab/review_Game", go =>
 		{
 			go.AddComponent<AudioSource>();
-			At(go, "btn_yes");
-			At(go, "btn_no");
+			Child(go, "btn_yes");
+			Child(go, "btn_no");
 			go.AddComponent<s_reviewGame>();
 		});
 		Prefab("prefab/p_feedbackPopup", go =>
 		{
-			At(go, "img-txtBG/Canvas", typeof(Canvas));
-			At(go, "message");
-			At(go, "btn_Feedback");
-			At(go, "btn_feedbackback");
+			Child(go, "img-txtBG/Canvas", typeof(Canvas));
+			Child(go, "message");
+			Child(go, "btn_Feedback");
+			Child(go, "btn_feedbackback");
 			s_feedbackpopup feedback = go.AddComponent<s_feedbackpopup>();
-			feedback.SubmissionText = At(go, "img-txtBG/Canvas/InputField", typeof(InputField)).GetComponent<InputField>();
-			feedback.btndisable = At(go, "btn_disable");
+			feedback.SubmissionText = Child(go, "img-txtBG/Canvas/InputField", typeof(InputField)).GetComponent<InputField>();
+			feedback.btndisable = Child(go, "btn_disable");
 		});
 		Scene.Boot();
 		PlayerPrefs.SetInt("sessionCount", 2);
