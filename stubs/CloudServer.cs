@@ -1,15 +1,13 @@
 // Stands in for the cloud server that CloudDataController keeps level and goal data on for restore:
-// a folder on this machine (Application.persistentDataPath + "/cloud" unless set), one file per record.
+// a folder on this machine (Application.persistentDataPath + "/cloud"), one file per record.
 using System.IO;
 using UnityEngine;
 
 public static class CloudServer
 {
-	public static string folder;
-
 	static string Folder()
 	{
-		string path = folder != null ? folder : Application.persistentDataPath + "/cloud";
+		string path = Application.persistentDataPath + "/cloud";
 		Directory.CreateDirectory(path);
 		return path;
 	}

@@ -1,5 +1,5 @@
-// Stand-in for the PlayHaven SDK (cross-promotion and offer content): there is no content server here, so a content
-// request reports no content (its content is dismissed at once as "no content").
+// Stand-in for the PlayHaven SDK (cross-promotion and offer content): there is no content server here, so it never
+// presents content; it holds the events the game listens to.
 using System;
 
 namespace PlayHaven
@@ -34,14 +34,5 @@ namespace PlayHaven
 		public event Action<int> OnSuccessOpenRequest;
 		public event Action<int> OnSuccessPreloadRequest;
 		public event Action<int> OnWillDisplayContent;
-
-		int lastRequestId;
-
-		public int ContentRequest(string placement)
-		{
-			int id = ++lastRequestId;
-			if (OnDismissContent != null) OnDismissContent(id, DismissType.PHPublisherNoContentTriggeredDismiss);
-			return id;
-		}
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static string LoadedLevel;
 		public static List<string> Log = new List<string>();
 		public static List<string> OpenedUrls = new List<string>();
-		public static bool Echo;
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public double time; public float repeat; public bool cancelled; }
 		internal static double clock, realClock;
@@ -370,7 +369,6 @@ namespace UnityEngine
 		internal static void Write(string line)
 		{
 			Log.Add(line);
-			if (Echo) Console.WriteLine(line);
 		}
 	}
 
