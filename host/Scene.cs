@@ -108,7 +108,7 @@ public static class Scene
 		// the music the menus switch between by its name is missing: blank placeholders
 		foreach (string clip in new[] { "MainScreenBG", "GameplayBG-ZR", "halloweenBG", "IndianBG1", "MainButton" })
 			Player.Register(clip, new AudioClip { name = clip });
-		Make("otherScreen/inapp");
+		Make("otherScreen/inapp").SetActive(false);
 		Make("scene2", typeof(s_scene2)).GetComponent<s_scene2>().MainScreen = Make("menu/main_screen");
 		Load();
 	}

@@ -64,7 +64,7 @@ static class Shops
 		RegisterAlert();
 		Register("prefab/coins_inApp", "btnCoinsId_", 6);
 		Register("prefab/gems_inApp", "btnGemsId_", 6);
-		GameObject inapp = GameObject.Find("otherScreen/inapp");
+		GameObject inapp = GameObject.Find("otherScreen").transform.Find("inapp").gameObject;
 		inapp.AddComponent<AudioSource>();
 		inapp.AddComponent(shop);
 		return inapp;
