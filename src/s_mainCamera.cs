@@ -272,7 +272,6 @@ public class s_mainCamera : MonoBehaviour {
 	{
 		XmlDocument xml = new XmlDocument();
 		xml.LoadXml(Resources.Load("InApp_prices").ToString ());
-		yield return xml;
 		
 		mlist_inappPricesCoins = null;
 		mlist_inappPricesCoins = new List<inapp_discount>();
@@ -370,6 +369,7 @@ public class s_mainCamera : MonoBehaviour {
 			}
 			Element = null;
 		}
+		yield return xml;
 	}
 	
 	void create_NewTable(){

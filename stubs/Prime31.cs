@@ -2,7 +2,8 @@
 // no store, Google Play or Flurry here. Billing answers unpaid: a purchase ends in its failure callback, on a later
 // frame, as the real store's answer comes back through the plug-in's "prime[31]" GameObject; only a test's own call
 // may make one succeed (Billing.testPaid). Play Game Services starts signed out and authenticate() signs in a local
-// player (GPGManager reports it); achievements, leaderboards and scores do nothing. Flurry keeps the events it is sent.
+// player (GPGManager reports it); the boards show nothing, and unlocked achievements and submitted scores are kept as
+// sent (achievements, scores). Flurry keeps the events it is sent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -87,13 +88,15 @@ namespace Prime31
 	public static class PlayGameServices
 	{
 		public static bool signedIn;
+		public static List<string> achievements = new List<string>();
+		public static Dictionary<string, long> scores = new Dictionary<string, long>();
 
 		public static void authenticate() { signedIn = true; GPGManager.answer(); }
 		public static bool isSignedIn() { return signedIn; }
 		public static void showAchievements() { }
 		public static void showLeaderboards() { }
-		public static void unlockAchievement(string achievementId, bool showsCompletionNotification) { }
-		public static void submitScore(string leaderboardId, long score) { }
+		public static void unlockAchievement(string achievementId, bool showsCompletionNotification) { achievements.Add(achievementId); }
+		public static void submitScore(string leaderboardId, long score) { scores[leaderboardId] = score; }
 	}
 
 	// the plug-in's answers: a sign-in reports its player's id

@@ -64,4 +64,23 @@ public class BootTests : GameTest
 		Assert.Equal(loads + 1, PlayerPrefs.GetInt("gameLoadCount"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void An_upgrading_player_s_old_purchases_get_their_prices()
+	{
+		Scene.Boot();
+		// the tables as the version before inapp_Price had them, with a purchase made then
+		foreach (string column in new[] { "offerShop_Count", "CoinsShop_Count", "GemsShop_Count", "ZombiesShop_Count" })
+			Query("alter table user_Category drop column " + column);
+		Query("alter table inapp_history drop column inapp_Price");
+		Query("insert into inapp_history (inapp_Id, inapp_Type, inapp_Result) values ('com.lannolin.zr.coins3', 'Coins', 'Success')");
+		PlayerPrefs.SetInt("tableCreated", 1);
+		// a new launch starts with no prices read
+		s_mainCamera.mlist_inappPricesCoins = s_mainCamera.mlist_inappPricesGems = s_mainCamera.mlist_inappPricesZombies = null;
+		Relaunch();
+
+		Assert.Equal(3.99, (double)Query("select inapp_Price from inapp_history"), 3);
+		Assert.Equal(0L, QueryInt("select offerShop_Count from user_Category"));
+		Assert.Empty(Errors);
+	}
 }

@@ -21,13 +21,12 @@ public class LevelEditorTests : GameTest
 		string cwd = Directory.GetCurrentDirectory();
 		try
 		{
-			// the editor's Windows folder, relative here, under the test's folder: XmlDocument.Load reads "D:/..." as a
-			// file URI, whose local path is the one file "D:\...\X.xml"; File.Exists and XmlDocument.Save use the folders
+			// the editor's Windows folder, relative here, under the test's folder
 			Directory.SetCurrentDirectory(folder);
 			string working = "D:/Unity Games Level/Zombie Ragdoll/Working/";
 			Directory.CreateDirectory(working);
-			File.WriteAllText(working.Replace('/', '\\') + "LevelData.xml", "<Resources><Level></Level></Resources>");
-			File.Copy(Path.Combine(Player.ResourcesFolder, "Level-1.xml"), working.Replace('/', '\\') + "Level-1.xml");
+			File.WriteAllText(working + "LevelData.xml", "<Resources><Level></Level></Resources>");
+			File.Copy(Path.Combine(Player.ResourcesFolder, "Level-1.xml"), working + "Level-1.xml");
 			Scene.Boot();
 
 			string[] names = { "p_Cannon", "p_Rotating_Wheel", "p_Saw" };
@@ -49,6 +48,15 @@ public class LevelEditorTests : GameTest
 				Key(editor, key);
 			LevelEditor.EditLevel_ID = "2";
 			editor.SendMessage("SaveFile");
+
+			// the editor loads back the level it saved
+			LevelEditor.doEditLevel = true;
+			new GameObject("LevelEditor").AddComponent<LevelEditor>();
+			Player.Frames(2);
+			EditableObject[] loaded = Object.FindObjectsOfType<EditableObject>().Except(edited).ToArray();
+			Assert.Equal(names, loaded.Select(e => e.name));
+			Assert.Equal(0.42f, loaded[1].transform.position.x, 4);
+			Assert.Equal(0.61f, loaded[1].transform.position.y, 4);
 
 			foreach (string name in names)
 				Player.Register(name, new GameObject(name));

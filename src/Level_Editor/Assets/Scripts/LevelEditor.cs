@@ -59,7 +59,7 @@ public class LevelEditor : MonoBehaviour
         string url = "D:/Unity Games Level/Zombie Ragdoll/Working/LevelData.xml";
         xml = new XmlDocument();
         xml.XmlResolver = null;
-        xml.Load(url);
+        xml.LoadXml(System.IO.File.ReadAllText(url));
 		
         if(doEditLevel)
         {
@@ -653,7 +653,7 @@ public class LevelEditor : MonoBehaviour
         string urlEdit = "D:/Unity Games Level/Zombie Ragdoll/Working/Level-" + EditLevel_ID + ".xml";
         XmlDocument xmlEdit = new XmlDocument();
         xmlEdit.XmlResolver = null;
-        xmlEdit.Load(urlEdit);
+        xmlEdit.LoadXml(System.IO.File.ReadAllText(urlEdit));
         
         XmlNodeList xnListEdit = xmlEdit.SelectNodes("Resources/Level/Object");
         foreach (XmlNode xn in xnListEdit)
