@@ -5,7 +5,7 @@ using Xunit;
 
 public class GoalTests : BoostGameTest
 {
-	// the goal screen (prefab/goalScreen): its scroll list (Scroller) of the goals not completed, each item
+	// the goal screen (prefab/goalScreen, s_goal at its root): its scroll list (Scroller) of the goals not completed, each item
 	// (notcompleted<N>, s_goalContainers) with its box, text and icon; opened as the game's screens open it
 	static GameObject OpenGoalScreen()
 	{
@@ -19,6 +19,7 @@ public class GoalTests : BoostGameTest
 				Child(item, "reward_image", typeof(tk2dSprite));
 			}
 			Child(go, "list", typeof(AudioSource), typeof(Scroller));
+			go.AddComponent<s_goal>();
 		});
 		Prefab("prefab/goal_notIntroduced");
 		GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefab/goalScreen"));
@@ -77,6 +78,31 @@ public class GoalTests : BoostGameTest
 		Assert.Equal(2L, QueryInt("select count(*) from goalInfo where status = 1 and id in (12, 20)"));
 		Assert.Equal(new[] { 21, 22 }, GoalIds());
 		Assert.False(Other("goal_achieved").activeSelf);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void The_goal_screen_lists_the_goals_not_completed_and_the_back_key_closes_it_to_the_menu()
+	{
+		Scene.Boot();
+		GameObject screen = OpenGoalScreen();
+
+		Assert.True(s_goal.goal_active);
+		Assert.Equal(new[] { "Zombie Slayer\nKill 25 Zombies\n250", "Explorer\nScroll Through The Labs\n100",
+			"Sharp Shooter\nGet 10 Headshots\n300", "Regular\nLaunch The Game 15 Times\n2" },
+			Enumerable.Range(1, 4).Select(i => Text(screen, "list/notcompleted" + i + "/goal_text")));
+		tk2dSprite reward = screen.transform.Find("list/notcompleted4/reward_image").GetComponent<tk2dSprite>();
+		Assert.Equal(reward.GetSpriteIdByName("gems"), reward.spriteId);
+
+		Input.PressKey(KeyCode.Escape);
+		Player.Seconds(1.5f);
+
+		Assert.False(screen);
+		Assert.False(s_goal.goal_active);
+		Assert.False(s_menu_scroll.pop_up_Flag);
+		GameObject main = GameObject.Find("menu").transform.FindChild("main_screen").gameObject;
+		Assert.True(main.activeInHierarchy && main.GetComponent<s_menu>().enabled);
+		Assert.True(main.transform.FindChild("main_design").GetComponent<s_menu_scroll>().enabled);
 		Assert.Empty(Errors);
 	}
 
