@@ -42,12 +42,21 @@ public static class Scene
 		made.Clear();
 	}
 
-	// the first scene: camera, social object and loading screen
+	// the first scene: camera, social object, store and loading screen
 	public static GameObject Build()
 	{
 		GameObject cam = Make("Main Camera", typeof(Camera), typeof(AudioSource), typeof(NotificationController), typeof(CloudDataController));
 		cam.tag = "MainCamera";
 		Make("SocialHandler", typeof(SocialHandler));
+		// the store: Sdkbox's IAP with its callbacks wired to InAppShopController, as the inspector wires them
+		GameObject store = Make("InAppShopController", typeof(Sdkbox.IAP), typeof(InAppShopController));
+		Sdkbox.IAP iap = store.GetComponent<Sdkbox.IAP>();
+		InAppShopController shop = store.GetComponent<InAppShopController>();
+		iap.onSuccess = shop.OnSuccess;
+		iap.onFailure = shop.OnFailure;
+		iap.onProductRequestSuccess = shop.OnProductRequestSuccess;
+		iap.onProductRequestFailure = shop.OnProductRequestFailure;
+		iap.onRestoreComplete = shop.OnProductRestoreComplete;
 		Make("BG");
 		Make("loadScreen/battery/Loader", typeof(Renderer));
 		Make("loadScreen/battery/key");
