@@ -31,8 +31,24 @@ public class ReadFullLevel : MonoBehaviour {
 				levelObject.AddComponent<GamePlayObject>();
 			}
 		}
-		// the cannon fires on a tap (this level file names no instructions, which would hold it until dismissed)
-		scr_CannonMove.allowTouch = 1;
+		// the level's instruction (scr_Instructions) holds the cannon until a tap dismisses it; without one the cannon fires on a tap
+		XmlNode xnInstruction = xml.SelectSingleNode("Resources/Level/Instruction");
+		if(xnInstruction != null) {
+			scr_CannonMove.allowTouch = 0;
+			StartCoroutine(placeInstruction(xnInstruction));
+		}
+		else {
+			scr_CannonMove.allowTouch = 1;
+		}
+	}
+
+	// once the boost screen has closed and set Pause_active to 0 (s_levelPower), which the instruction's Start sets to -1
+	IEnumerator placeInstruction(XmlNode xn)
+	{
+		yield return new WaitForSeconds(0.5f);
+		GameObject goInstruction = (GameObject)Instantiate(Resources.Load("LC_Objects/Others/p_Instructions"));
+		goInstruction.SendMessage("getDataList", new Instructions(readVector(xn["Position"]), readVector(xn["ArrowPosition"]),
+			readVector(xn["ArrowRotation"]).z, readVector(xn["HandPosition"]), xn["Text"].InnerText));
 	}
 
 	Vector3 readVector(XmlNode node)

@@ -27,8 +27,8 @@ public static class PlayScene
 		return g;
 	}
 
-	// boots to the menu, builds level `id` and starts it as the boost screen's Play does; only level 1's file ships,
-	// so another level is given level 1's layout
+	// boots to the menu, builds level `id` and starts it as the boost screen's Play does; a level whose file doesn't
+	// ship is given level 1's layout
 	public static void Start(string id = "1")
 	{
 		Scene.Boot();
@@ -40,7 +40,7 @@ public static class PlayScene
 		scr_CannonMove.magnet_power = scr_CannonMove.sticky_power = scr_CannonMove.trj_power = scr_CannonMove.ghost_power = scr_CannonMove.skip_power = scr_CannonMove.ttr_power = scr_CannonMove.powerCut = 0;
 		s_levelPower.mlist_power = null;
 		LevelEditor.EditLevel_ID = id;
-		if (id != "1")
+		if (Resources.Load("Level-" + id) == null)
 			Player.Register("Level-" + id, Resources.Load("Level-1"));
 
 		Camera.main.gameObject.AddComponent<PixelManager>();
@@ -83,6 +83,8 @@ public static class PlayScene
 		foreach (string b in new[] { "TopLeft_Black", "TopRight_Black", "TopCenter" })
 			Child(blacks, b);
 		Prefab("LC_Objects/Others/p_zombie_inst_hand", typeof(Renderer));
+		GameObject instructions = Prefab("LC_Objects/Others/p_Instructions", typeof(scr_Instructions));
+		Child(Child(instructions, "box", typeof(tk2dTextMesh)), "redArrow");
 		foreach (string p in new[] { "CFXM_Virus", "p_AnimScore", "blood-saw-gilli-wheel-mine", "blood-saw", "LC_Objects/0_Tutorials/p_Tutorial_Arrow_1", "LC_Objects/0_Tutorials/p_Tutorial_Arrow_2" })
 			Prefab(p);
 		Prefab("level_completed", typeof(LevelCompleted));
@@ -90,8 +92,10 @@ public static class PlayScene
 		Camera.main.SendMessage("SetupLevel");
 		Camera.main.SendMessage("init_gameplay");
 		Camera.main.SendMessage("setBackGrounds");
+		Player.Seconds(0.2f);	// the boost screen's Play sets Pause_active 0.2 s after the setup
+		scr_MC_Play.Pause_active = 0;
 		Camera.main.SendMessage("scoreTimer");
-		Player.Seconds(1);
+		Player.Seconds(0.8f);
 	}
 
 	// the bonus weapons the cannon brings out at a level's end (the skip boost's saw is the bonus saw with its script

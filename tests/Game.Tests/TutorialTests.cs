@@ -31,37 +31,38 @@ public class TutorialTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// a level's instructions, sent their data with getDataList: text and arrow set, the hand shows the throw and the
-	// cannon turns; a tap takes them away and gives the cannon back, leaving the hand, which the next tap removes
+	// level 3's file holds an instruction: the level's setup places it and sends it its data (getDataList), which sets
+	// the text and the arrow, shows the throw with the hand and turns the cannon; the first tap takes it away without
+	// firing and gives the cannon back, the next one fires (and removes the hand)
 	[Fact]
-	public void Instructions_show_the_throw_and_a_tap_gives_the_cannon_back()
+	public void A_level_instruction_shows_its_text_and_arrow_and_holds_the_cannon_for_one_tap()
 	{
 		PlayScene.Start("3");
-		GameObject prefab = PlayScene.Prefab("LC_Objects/Others/p_Instructions", typeof(scr_Instructions));
-		PlayScene.Child(PlayScene.Child(prefab, "box", typeof(tk2dTextMesh)), "redArrow");
-		GameObject instructions = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		GameObject instructions = GameObject.Find("p_Instructions(Clone)");
 		Transform box = instructions.transform.FindChild("box");
-		Player.Frame();
 		Assert.Equal(0, scr_CannonMove.allowCannonMove);
-
-		instructions.SendMessage("getDataList", new Instructions(new Vector3(0, 0, -5), new Vector3(1, 2, 0), 90, new Vector3(2, -1, 0), "Throw a zombie\\ninto the saw"));
-		Player.Seconds(3);
+		Assert.Equal("Throw A Zombie Over\nThe Wheel Into The Saw", box.GetComponent<tk2dTextMesh>().committedText);
+		Assert.Equal(new Vector3(0, 1, -5), instructions.transform.position);
+		Assert.Equal(3.5f, box.FindChild("redArrow").localPosition.x);	// it bobs up and down from y 0.5
+		Assert.Equal(270f, box.FindChild("redArrow").localEulerAngles.z, 3);
+		Player.Seconds(2);
 		GameObject hand = GameObject.Find("p_zombie_inst_hand(Clone)");
-		Assert.Equal("Throw a zombie\ninto the saw", box.GetComponent<tk2dTextMesh>().committedText);
-		Assert.Equal(90f, box.FindChild("redArrow").localEulerAngles.z, 3);
-		Near(new Vector3(2, -2, 0), hand.transform.localPosition);
-		Near(new Vector3(2, -1, -3), Aim.transform.position);
-		Assert.Equal(31.45f, Cannon.transform.eulerAngles.z, 1);
+		Near(new Vector3(3, 0, 0), hand.transform.localPosition);
+		Near(new Vector3(3, 2, -3), Aim.transform.position);
+		Assert.Equal(40.8f, Cannon.transform.eulerAngles.z, 1);
 
+		GameObject zombie = PlayScene.Loaded();
 		PlayScene.Tap(900, 400);
 		Player.Seconds(1);
 		Assert.False(instructions);
+		Assert.True(zombie.rigidbody.isKinematic);
+		Assert.Equal(12, scr_CannonMove.TotalZombies);
 		Assert.Equal(1, scr_CannonMove.allowCannonMove);
 		Assert.Equal(0, scr_MC_Play.Pause_active);
-		Near(new Vector3(2, -2, -5), hand.transform.position);
-		Assert.NotNull(hand.GetComponent<scr_ZombieHand>());
 		PlayScene.Tap(900, 400);
-		Player.Frame();
+		Player.Seconds(1);
+		Assert.False(zombie.rigidbody.isKinematic);
+		Assert.Equal(11, scr_CannonMove.TotalZombies);
 		Assert.False(hand);
 		Assert.Empty(Errors);
 	}
