@@ -47,6 +47,7 @@ public class ReadFullLevel : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(0.5f);
 		GameObject goInstruction = (GameObject)Instantiate(Resources.Load("LC_Objects/Others/p_Instructions"));
+		goInstruction.AddComponent<GamePlayObject>();
 		goInstruction.SendMessage("getDataList", new Instructions(readVector(xn["Position"]), readVector(xn["ArrowPosition"]),
 			readVector(xn["ArrowRotation"]).z, readVector(xn["HandPosition"]), xn["Text"].InnerText));
 	}

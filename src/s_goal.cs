@@ -9,6 +9,11 @@ public class s_goal : MonoBehaviour {
 	void Start()
 	{
 		goal_active = true;
+		// places past the goals left are hidden: there is nothing to show or tap there
+		for(int i = s_mainCamera.mlist_notCompletedGoals.Count; transform.FindChild("list/notcompleted" + (i + 1)) != null; i++)
+		{
+			transform.FindChild("list/notcompleted" + (i + 1)).gameObject.SetActive(false);
+		}
 		for(int i = 0; i < s_mainCamera.mlist_notCompletedGoals.Count; i++)
 		{
 			goals myGoal = s_mainCamera.mlist_notCompletedGoals[i];

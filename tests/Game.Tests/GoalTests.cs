@@ -126,19 +126,21 @@ public class GoalTests : BoostGameTest
 	{
 		BoostPrefabs(15);
 		Scene.Boot();
-		Query("update goalInfo set status = 1 where id < 40");
+		Query("update goalInfo set status = 1 where id < 40 or id > 42");
 		Relaunch(() =>
 		{
 			BoostPrefabs(15);
 			PlayerPrefs.SetInt("episod_1_star", 60);
 			PlayerPrefs.SetInt("last_played_level", 15);
 		});
-		Assert.Equal(new[] { 40, 41, 42, 43 }, GoalIds());
+		Assert.Equal(new[] { 40, 41, 42 }, GoalIds());
 		GameObject power = TapLevel(15);
 		TapBoost(power, "mainContainer/btn_back_power");
 		Player.Seconds(1.5f);
 		Assert.False(power.activeSelf);
 		GameObject screen = OpenGoalScreen();
+		// three goals left: the fourth place is hidden, nothing there to tap
+		Assert.False(screen.transform.Find("list/notcompleted4").gameObject.activeSelf);
 
 		GameObject list = screen.transform.Find("list").gameObject;
 		list.SendMessage("onGo_click", list.transform.Find("notcompleted1/box/mainBox").gameObject);

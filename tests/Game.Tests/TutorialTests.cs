@@ -40,6 +40,7 @@ public class TutorialTests : GameTest
 		PlayScene.Start("3");
 		GameObject instructions = GameObject.Find("p_Instructions(Clone)");
 		Transform box = instructions.transform.FindChild("box");
+		Assert.NotNull(instructions.GetComponent<GamePlayObject>());	// it goes with the level's objects when the level is left (GC_Collect)
 		Assert.Equal(0, scr_CannonMove.allowCannonMove);
 		Assert.Equal("Throw A Zombie Over\nThe Wheel Into The Saw", box.GetComponent<tk2dTextMesh>().committedText);
 		Assert.Equal(new Vector3(0, 1, -5), instructions.transform.position);
