@@ -38,6 +38,9 @@ namespace UnityEngine
 	{
 		public bool enabled = true, isTrigger;
 		public Rigidbody attachedRigidbody { get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.gameObject.GetComponent<Rigidbody>(); if (r != null) return r; } return null; } }
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		// hits nothing, as Physics.Raycast
+		public bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
 	}
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }

@@ -1952,6 +1952,11 @@ public class scr_CannonMove : MonoBehaviour {
 	
 	// Power Button Touch Method
 	void powerTouchHandler_manual (string buttonName) {
+		GameObject goManualButton = GameObject.Find(buttonName);
+		if(goManualButton != null && goManualButton.collider != null) {
+			Vector3 camPos = Camera.main.transform.position;
+			goManualButton.collider.Raycast(new Ray(camPos, goManualButton.collider.bounds.center - camPos), out hit, Mathf.Infinity);
+		}
 		if(buttonName == "btnPowTRJ" ) {
 			if(trj_power==0 && s_mainCamera.Gems >= trj_gems) {
 				audio.PlayOneShot(a_BtnTap);
@@ -2182,11 +2187,11 @@ public class scr_CannonMove : MonoBehaviour {
 				}
 			}
 		}
-		else if(hit.transform.name == "btnzombiePack") {
+		else if(buttonName == "btnzombiePack") {
 			StartCoroutine(zombiePackButtonClickStuff(hit));
 		}
 		// code to handle the PAUSE button
-		if(hit.transform.name == "pause" && scr_MC_Play.zombiTarget > 0 && scr_MC_Play.Pause_active == 0) {
+		if(buttonName == "pause" && scr_MC_Play.zombiTarget > 0 && scr_MC_Play.Pause_active == 0) {
 			if(TotalZombies > 0 || ZPUSED >0) {
 				scr_MC_Play.Pause_active = 1;
 				allowTouch = 0;
