@@ -6,6 +6,7 @@ public class scr_LevelSkipSaw : MonoBehaviour
 	private tk2dSprite[] sprite;
 	int bloodOpecity;
 	int ZombieCount;
+	bool levelCompleteStarted;
 
 	Component[] zrCpnt;
 
@@ -172,8 +173,9 @@ public class scr_LevelSkipSaw : MonoBehaviour
 			scr_MC_Play.txtMScore.Commit();
 
 			// complete level
-			if(scr_MC_Play.zombiTarget <= 0)
+			if(scr_MC_Play.zombiTarget <= 0 && !levelCompleteStarted)
 			{
+				levelCompleteStarted = true;
 				yield return new WaitForSeconds(0.3f);
 				
 				if(scr_MC_Play.zombiTarget == 0)
