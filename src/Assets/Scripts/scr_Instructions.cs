@@ -101,6 +101,7 @@ public class scr_Instructions : MonoBehaviour
 			{
 				if(levelNO == 2)
 				{
+					if(goHand != null)
 					goHand.transform.position =  new Vector3(goHand.transform.position.x + 1.5f,
 					                                         goHand.transform.position.y + 0.5f,
 					                                         -4);
@@ -111,6 +112,7 @@ public class scr_Instructions : MonoBehaviour
 					
 				}else if(levelNO == 9)
 				{
+					if(goHand != null)
 					goHand.transform.position =  new Vector3(goHand.transform.position.x - 3f,
 					                                         goHand.transform.position.y ,
 					                                         -4);
@@ -123,6 +125,7 @@ public class scr_Instructions : MonoBehaviour
 					iTween.RotateTo(cannon.gameObject , iTween.Hash("z",140,"time",1,"delay",1));
 				}else if(levelNO == 12)
 				{
+					if(goHand != null)
 					goHand.transform.position =  new Vector3(goHand.transform.position.x + 1.0f,
 					                                         goHand.transform.position.y + 1.5f,
 					                                         -4);
