@@ -124,7 +124,7 @@ public class scr_Saw : MonoBehaviour {
 					try{
 						Destroy(transform.FindChild("p_mgtCollider").gameObject);
 					}
-					catch (UnityException e){
+					catch (Exception e){
 						Debug.LogError("Error : "+e.StackTrace);
 					}
 				}
