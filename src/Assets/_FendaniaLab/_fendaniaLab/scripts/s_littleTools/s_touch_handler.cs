@@ -1182,10 +1182,10 @@ public class s_touch_handler : MonoBehaviour {
 					command.Parameters.Clear();
 					AddParameter(command, "@level", level);
 					AddParameter(command, "@power", unlockedPower);
-					command.ExecuteReader();
-					command.Dispose();
+					command.ExecuteNonQuery();
 				}
 			}
+			command.Dispose();
 			command = null;
 			query = null;
 		} else if (unlockedPower == 2) {
@@ -1198,10 +1198,10 @@ public class s_touch_handler : MonoBehaviour {
 					command.Parameters.Clear();
 					AddParameter(command, "@level", level);
 					AddParameter(command, "@power", unlockedPower);
-					command.ExecuteReader();
-					command.Dispose();
+					command.ExecuteNonQuery();
 				}
 			}
+			command.Dispose();
 			command = null;
 			query = null;
 		} else if (unlockedPower == 6) {
@@ -1213,10 +1213,10 @@ public class s_touch_handler : MonoBehaviour {
 					command.CommandText = query;
 					command.Parameters.Clear();
 					AddParameter(command, "@level", level);
-					command.ExecuteReader();
-					command.Dispose();
+					command.ExecuteNonQuery();
 				}
 			}
+			command.Dispose();
 			command = null;
 			query = null;
 		} else if (unlockedPower == 4) {
@@ -1240,10 +1240,10 @@ public class s_touch_handler : MonoBehaviour {
 						AddParameter(command, "@price", latePrice);
 						AddParameter(command, "@gamePrice", lateGamePrice);
 					}
-					command.ExecuteReader();
-					command.Dispose();
+					command.ExecuteNonQuery();
 				}
 			}
+			command.Dispose();
 			command = null;
 			query = null;
 		} else if (unlockedPower == 5) {
@@ -1267,10 +1267,10 @@ public class s_touch_handler : MonoBehaviour {
 						AddParameter(command, "@price", latePrice);
 						AddParameter(command, "@gamePrice", lateGamePrice);
 					}
-					command.ExecuteReader();
-					command.Dispose();
+					command.ExecuteNonQuery();
 				}
 			}
+			command.Dispose();
 			command = null;
 			query = null;
 		}
@@ -1285,13 +1285,16 @@ public class s_touch_handler : MonoBehaviour {
 		command.CommandText = query;
 		AddParameter(command, "@powerId", powerToCheck);
 		reader = command.ExecuteReader();
-		if (reader.RecordsAffected == 0) {
+		if (!reader.Read()) {
+			found = 0;
+		} else {
 			if (reader.IsDBNull(0)) {
 				found = 0;
 			} else {
 				found = 1;
 			}
 		}
+		reader.Close();
 		command.Dispose();
 		command = null;
 		reader = null;
