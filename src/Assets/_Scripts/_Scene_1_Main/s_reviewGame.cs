@@ -90,7 +90,7 @@ public class s_reviewGame : MonoBehaviour
                 Camera.main.SendMessage("ClosePopUps", base.gameObject);
                 yield return new WaitForSeconds(0.3f);
                 s_touch_handler.openPopupTime = 0.3f;
-                Camera.main.SendMessage("OpenPopUps", base.gameObject);
+                Camera.main.SendMessage("OpenPopUps", GameObject.Find("allLevelComplete(Clone)"));
             }
             else
             {
