@@ -332,16 +332,18 @@ public class h_FBLoadData : MonoBehaviour {
 
 	void callConnectionError() {
 		isCloseTap = true;
-		ShowFBLog(FBDetails.name.ToString()+"   FBDetails.name in callConnectioinError");
+		string lastFBName = (FBDetails != null) ? FBDetails.name.ToString() : string.Empty;
+		ShowFBLog(lastFBName+"   FBDetails.name in callConnectioinError");
 		GameObject FB_Popup = (GameObject)Instantiate(Resources.Load("prefab/FBConnectionError"));
-		FB_Popup.GetComponent<s_FBconnectionPopup>().FB_Name = FBDetails.name.ToString();
+		FB_Popup.GetComponent<s_FBconnectionPopup>().FB_Name = lastFBName;
 		iTween.MoveTo(FB_Popup, iTween.Hash("x",0,"easeType","linear","ignoretimescale",true,"time",0.3f));
 		FB_Popup = null;
 	}
 
 	void OnConnectionError() {
 		isCloseTap = false;
-		FBDetails.name = GameObject.Find("FBConnectionError(Clone)").GetComponent<s_FBconnectionPopup>().FB_Name.ToString();
+		if(FBDetails != null)
+			FBDetails.name = GameObject.Find("FBConnectionError(Clone)").GetComponent<s_FBconnectionPopup>().FB_Name.ToString();
 		if(FBDetails != null && FBDetails.name.Contains("FB_LoginPage")) {
 			isCloseTap = true;
 			StartCoroutine("Facebook_LoginClose");
