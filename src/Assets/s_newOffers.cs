@@ -789,7 +789,7 @@ public class s_newOffers : MonoBehaviour {
 			}
 			
 			else if(callingScreen == "Coins-Launch") {
-				inappValue = Constant.TWO;
+				inappValue = Constant.ONE;
 				s_menu_scroll.pop_up_Flag = true;
 			}
 			// active game object

@@ -668,7 +668,7 @@ public class PlayHeavenEventListener : MonoBehaviour
 				}
 				else if(callingScreen == "Coins-Launch")
 				{
-					indexValue = 2;
+					indexValue = 1;
 					
 					s_menu_scroll.pop_up_Flag=true;
 				}
