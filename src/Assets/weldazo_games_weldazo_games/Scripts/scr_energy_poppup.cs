@@ -21,6 +21,7 @@ public class s_energy_pop_up : MonoBehaviour
         {
             this.transform.localPosition = new Vector3(-20, 0, 0);
             yield return StartCoroutine(OnClose());
+            yield break;
         }
         if (PlayerPrefs.GetInt("FbLoggedIn", 0) == 0 && PlayerPrefs.GetInt("fb_once_showed", 0) == 0 
  		    && PlayerPrefs.GetInt("fb_once_showed_Done",0) == 0 && !fbModule.userLoggedIn())
@@ -206,7 +207,7 @@ public class s_energy_pop_up : MonoBehaviour
             yield return new WaitForSeconds(.5f);
             if (s_mainCamera.Gems >= required_gems)
             {
-                s_mainCamera.Gems -= PlayerPrefs.GetInt("energyGems", 20);
+                s_mainCamera.Gems -= required_gems;
                 s_mainCamera.energy = s_mainCamera.FullEnergy;
                 PlayerPrefs.SetInt("TotalEnergy", s_mainCamera.energy);
                 PlayerPrefs.SetFloat("TotalGems", s_mainCamera.Gems);
