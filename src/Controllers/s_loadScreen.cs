@@ -67,7 +67,8 @@ public class s_loadScreen : MonoBehaviour
 					{ 
 						string fileName = Path.GetFileName(s); 
 						string destFile = Path.Combine(Application.persistentDataPath, fileName); 
-						File.Copy(s, destFile); 
+						if (!File.Exists(destFile))
+							File.Copy(s, destFile); 
 					} 
 				
 				}else if(File.Exists("/storage/emulated/0/Android/data/com.lannolin.zombieragdoll/files/newData.db")){
@@ -79,6 +80,7 @@ public class s_loadScreen : MonoBehaviour
 							Debug.Log ("Application.persistentDataPath :: "+Path.GetFileName(s));
 						string fileName = Path.GetFileName(s); 
 						string destFile = Path.Combine(Application.persistentDataPath, fileName); 
+						if (!File.Exists(destFile))
 							File.Copy(s, destFile); 
 					} 
 				}
