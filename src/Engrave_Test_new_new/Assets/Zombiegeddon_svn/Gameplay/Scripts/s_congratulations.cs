@@ -130,7 +130,7 @@ public class s_congratulations : MonoBehaviour {
 			{
 				if(s_mainCamera.Gems>= PlayerPrefs.GetInt("energyGems",9))
 				{
-				 s_mainCamera.Gems-=9;
+				 s_mainCamera.Gems-=PlayerPrefs.GetInt("energyGems",9);
 				 s_mainCamera.energy=10 ;
 				}
 				Camera.main.SendMessage("update_Data") ;
@@ -227,7 +227,8 @@ public class s_congratulations : MonoBehaviour {
                 s_mainCamera.Gems -= 20;
                 s_touch_handler.closePopupTime = 0.3f;
                 Camera.main.SendMessage("ClosePopUps", this.transform.gameObject);
-                PlayerPrefs.SetInt("episod_" + episodNo + "_status", 0);
+                if (episodNo != 0)
+                    PlayerPrefs.SetInt("episod_" + episodNo + "_status", 0);
                 yield return new WaitForSeconds(0.2f);
                 SocialHandler.FLURRYHALPER("Facebook Lab Pass", "Lab_Pass_In-App_Action", "Purchased");
                 Camera.main.SendMessage("unlockNewEpisod");
@@ -425,7 +426,7 @@ public class s_congratulations : MonoBehaviour {
 				if(s_mainCamera.Gems>= PlayerPrefs.GetInt("energyGems",9))
 				{
 
-				s_mainCamera.Gems-=9;
+				s_mainCamera.Gems-=PlayerPrefs.GetInt("energyGems",9);
 				s_mainCamera.energy=10 ;
 				}
 			 	Camera.main.SendMessage("update_Data") ;
