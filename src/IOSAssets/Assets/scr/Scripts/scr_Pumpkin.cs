@@ -198,7 +198,9 @@ public class scr_Pumpkin : MonoBehaviour {
 				if(scr_CannonMove.magnet_power <= -2)
 				{
 					try{
-						Destroy(transform.FindChild("p_mgtCollider").gameObject);
+						Transform mgtCollider = transform.FindChild("p_mgtCollider");
+						if(mgtCollider != null)
+							Destroy(mgtCollider.gameObject);
 					}
 					catch(UnityException ue)
 					{
@@ -323,7 +325,9 @@ public class scr_Pumpkin : MonoBehaviour {
 				if(scr_CannonMove.magnet_power <= -2)
 				{
 					try{
-						Destroy(transform.FindChild("p_mgtCollider").gameObject);
+						Transform mgtCollider = transform.FindChild("p_mgtCollider");
+						if(mgtCollider != null)
+							Destroy(mgtCollider.gameObject);
 					}
 					catch(UnityException ue)
 					{
