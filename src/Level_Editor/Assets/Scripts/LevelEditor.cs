@@ -192,6 +192,7 @@ public class LevelEditor : MonoBehaviour
             if (GUI.Button(new Rect(130, 280, 50, 35), "Set"))
             {
                 EditableObject.transform.position = new Vector3(float.Parse(Position_x), float.Parse(Position_y), float.Parse(Position_z));
+                isSaved = false;
             }
 
             GUI.Label(new Rect(10, 320, 200, 20), "Rotation : " + EditableObject.transform.localEulerAngles);
@@ -202,6 +203,7 @@ public class LevelEditor : MonoBehaviour
             if (GUI.Button(new Rect(130, 350, 50, 35), "Set"))
             {
                 EditableObject.transform.localEulerAngles = new Vector3(float.Parse(Rotation_x), float.Parse(Rotation_y), float.Parse(Rotation_z));
+                isSaved = false;
             }
 
             GUI.Label(new Rect(10, 400, 200, 20), "Scale : " + EditableObject.transform.localScale);
