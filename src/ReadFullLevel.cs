@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 
 // builds the level LevelEditor.EditLevel_ID from its file Resources/Level-<id>, written by LevelEditor
 public class ReadFullLevel : MonoBehaviour {
@@ -54,6 +55,6 @@ public class ReadFullLevel : MonoBehaviour {
 
 	Vector3 readVector(XmlNode node)
 	{
-		return new Vector3(float.Parse(node.Attributes.GetNamedItem("x").InnerText), float.Parse(node.Attributes.GetNamedItem("y").InnerText), float.Parse(node.Attributes.GetNamedItem("z").InnerText));
+		return new Vector3(float.Parse(node.Attributes.GetNamedItem("x").InnerText, CultureInfo.InvariantCulture), float.Parse(node.Attributes.GetNamedItem("y").InnerText, CultureInfo.InvariantCulture), float.Parse(node.Attributes.GetNamedItem("z").InnerText, CultureInfo.InvariantCulture));
 	}
 }
