@@ -19,7 +19,7 @@ public class scr_Zombi : MonoBehaviour {
 	}
 
 	private void startZombieCoroutine(){
-		StartCoroutine(destroyBall(0));
+		StartCoroutine("destroyBall", 0);
 	}
 
 	public IEnumerator destroyBall(int quickDestroy)
