@@ -276,9 +276,12 @@ public class s_Quit_Confirm : MonoBehaviour
 					PlayerPrefs.SetInt("NumberOfRetry",0);
 					s_mainCamera.Coins += s_levelPower.totalCoins;
 					s_mainCamera.Gems	+= s_levelPower.totalGems;
+					PlayerPrefs.SetFloat("TotalCoins",s_mainCamera.Coins);
+					PlayerPrefs.SetFloat("TotalGems",s_mainCamera.Gems);
 					
 					if(s_mainCamera.energy < 10 && System.Int32.Parse(LevelEditor.EditLevel_ID) >= 9){
 						s_mainCamera.energy +=1;
+						PlayerPrefs.SetInt("TotalEnergy",s_mainCamera.energy);
 					}
 				}
 			}
