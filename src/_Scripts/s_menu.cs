@@ -88,7 +88,7 @@ public class s_menu : MonoBehaviour {
 		}
 		
 		if(transform.FindChild("btn_rateMain") != null && PlayerPrefs.GetInt("DoneReview", 0) == 0)
-			GameObject.Find("btn_rateMain").SetActive(true);
+			transform.FindChild("btn_rateMain").gameObject.SetActive(true);
 		
 		if((SocialHandler.AppStore == "google" || SocialHandler.AppStore == "samsung") && GameServices.instance.isUserLoggedIn())
 			PlayerPrefs.SetInt("GoogleSignIn",1);
