@@ -69,6 +69,11 @@ public class s_SettingScreen : MonoBehaviour {
 				musicButton.spriteId = musicButton.GetSpriteIdByName("music-off-btn");
 			} else {
 				music_status = 1;
+				AudioSource menuAudio = GameObject.Find("menu").audio;
+				menuAudio.enabled = true;
+				if (!menuAudio.isPlaying) {
+					menuAudio.Play();
+				}
 				musicButton.spriteId = musicButton.GetSpriteIdByName("music-btn");
 			}
 			PlayerPrefs.SetInt("setMusicStatus", music_status);
