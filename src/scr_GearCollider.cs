@@ -155,7 +155,9 @@ public class scr_GearCollider : MonoBehaviour
 				{
 					try
 					{
-						DestroyObject(transform.FindChild("p_mgtCollider").gameObject);
+						Transform mgtCollider = transform.FindChild("p_mgtCollider");
+						if(mgtCollider != null)
+							DestroyObject(mgtCollider.gameObject);
 					}
 					catch(UnityException e)
 					{
