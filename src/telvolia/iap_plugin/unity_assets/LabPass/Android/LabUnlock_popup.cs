@@ -405,7 +405,7 @@ public class Payload
 				randomizer = randomGen.Next (1, 5);
 		
 				System.TimeSpan span = System.DateTime.UtcNow - new System.DateTime (1970, 1, 1);
-				string valueTimeStamp = span.TotalSeconds.ToString ();
+				string valueTimeStamp = span.TotalSeconds.ToString (System.Globalization.CultureInfo.InvariantCulture);
 
 				string[] values = new string[valueTimeStamp.Length];
 
