@@ -37,6 +37,10 @@ public class PixelManager : MonoBehaviour
 								CurrentAspect = (float)Screen.width / Screen.height * 10;
 								PixelMultiplier = CurrentAspect / DefaultAspect;
 
+								if (PixelMultiplier < 1) {
+										Camera.main.aspect = 1.5f;
+										PixelMultiplier = 1;
+								}
 						}
 				}
 		
