@@ -222,7 +222,9 @@ public class scr_Stick : MonoBehaviour
 				{
 					try 
 					{
-						Destroy(transform.FindChild("p_mgtCollider").gameObject);
+						Transform mgtCollider = transform.FindChild("p_mgtCollider");
+						if (mgtCollider != null)
+							Destroy(mgtCollider.gameObject);
 					}
 					catch (UnityException ue)
 					{
@@ -453,7 +455,9 @@ public class scr_Stick : MonoBehaviour
 				
 				if (scr_CannonMove.magnet_power == -2)
 				{
-					Destroy(transform.FindChild("p_mgtCollider").gameObject);
+					Transform mgtCollider = transform.FindChild("p_mgtCollider");
+					if (mgtCollider != null)
+						Destroy(mgtCollider.gameObject);
 				}
 				transform.root.parent = goInst.transform;
 				

@@ -98,7 +98,9 @@ public class scr_landmine : MonoBehaviour {
 				if(scr_CannonMove.magnet_power <= -2)
 				{
 					try{
-					Destroy(transform.FindChild("p_mgtCollider").gameObject);
+					Transform mgtCollider = transform.FindChild("p_mgtCollider");
+					if(mgtCollider != null)
+						Destroy(mgtCollider.gameObject);
 					}catch (UnityException ue) {
 						Debug.LogError("Error : " + ue.StackTrace);}
 					
@@ -172,7 +174,9 @@ public class scr_landmine : MonoBehaviour {
 				Destroy(transform.root.FindChild("ttrGO").gameObject);
 				if(scr_CannonMove.magnet_power == -2)
 				{
-					Destroy(transform.FindChild("p_mgtCollider").gameObject);
+					Transform mgtCollider = transform.FindChild("p_mgtCollider");
+					if(mgtCollider != null)
+						Destroy(mgtCollider.gameObject);
 				}
 				transform.root.parent= goInst.transform;
 			}else

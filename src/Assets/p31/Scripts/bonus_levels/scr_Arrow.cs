@@ -178,7 +178,9 @@ public class scr_Arrow : MonoBehaviour
 				{
 					try
 					{
-						Destroy(transform.parent.FindChild("p_mgtCollider").gameObject);
+						Transform mgtCollider = transform.parent.FindChild("p_mgtCollider");
+						if (mgtCollider != null)
+							Destroy(mgtCollider.gameObject);
 					}
 					catch (UnityException ue)
 					{
