@@ -147,6 +147,13 @@ public class MainMenuTests : MenuGameTest
 	{
 		Scene.Boot();
 		Prefab("prefab/alertPopup", Alert);
+		// hidden until the menu shows it to a player who has not reviewed
+		s_menu menu = GameObject.Find("menu").transform.FindChild("main_screen").GetComponent<s_menu>();
+		GameObject rate = Child(menu.gameObject, "btn_rateMain");
+		rate.SetActive(false);
+		menu.enabled = false;
+		menu.enabled = true;
+		Assert.True(rate.activeSelf);
 
 		Tap("menu/main_screen", "btn_rateMain");
 		Player.Seconds(1.5f);

@@ -37,6 +37,11 @@ public class SettingScreenTests : MenuGameTest
 		Press(screen, "btn_sound_on");
 		Assert.Equal(0, PlayerPrefs.GetInt("setSoundStatus", 1));
 		Assert.False(Camera.main.audio.enabled);
+		Press(screen, "btn_music_on");
+		Assert.False(GameObject.Find("menu").audio.enabled);
+		Press(screen, "btn_music_on");
+		Assert.Equal(1, PlayerPrefs.GetInt("setMusicStatus"));
+		Assert.True(GameObject.Find("menu").audio.enabled);
 
 		Press(screen, "btn_restore");
 		Assert.Equal("Clicked", PlayerPrefs.GetString("GotInappResponce"));

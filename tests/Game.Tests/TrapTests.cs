@@ -436,10 +436,12 @@ public class TrapTests : GameTest
 		Player.Seconds(1);
 		Assert.Null(GameObject.Find("level_failed(Clone)"));
 
+		// the engine calls it at each physics step: two in one frame
+		after.SendMessage("OnTriggerStay", spike.collider);
 		after.SendMessage("OnTriggerStay", spike.collider);
 		Player.Seconds(2);
 		Assert.Equal(-1, scr_MC_Play.zombiTarget);
-		Assert.NotNull(GameObject.Find("level_failed(Clone)"));
+		Assert.Equal(1, Count("level_failed(Clone)"));
 		Assert.False(after);
 		Assert.Empty(Errors);
 	}
@@ -763,6 +765,24 @@ public class TrapTests : GameTest
 		Player.Seconds(1.1f);
 		Assert.Equal(750, scr_MC_Play.newScore);
 		Assert.False(magnet);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void A_trap_without_the_magnet_still_counts_its_kill_while_the_magnet_is_on()
+	{
+		Play("GP_Kill_25");
+		GameObject saw = Scene.Make("p_SawRoot/p_Saw", typeof(BoxCollider), typeof(AudioSource), typeof(tk2dSprite), typeof(scr_Saw));
+		Scene.Make("p_SawRoot/p_Saw/ttrGO");
+		Scene.Load();
+		Player.Frame();
+		scr_CannonMove.magnet_power = -2;
+		GameObject zombie = Zombie(3);
+
+		saw.SendMessage("OnCollisionEnter", Hit(Part(zombie, "Body"), saw));
+		Player.Seconds(4.1f);
+		Assert.Equal(1, Goal("GP_Kill_25"));
+		Assert.False(zombie);
 		Assert.Empty(Errors);
 	}
 }
