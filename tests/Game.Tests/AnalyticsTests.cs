@@ -45,7 +45,7 @@ public class AnalyticsTests : GameTest
 		failed.AddComponent<AudioSource>();
 		s_level_failed popup = failed.AddComponent<s_level_failed>();
 		popup.enabled = false;
-		// the pop-up as its Start leaves it, ready for a tap (Start builds the whole pop-up: job 14)
+		// the pop-up as its Start leaves it, ready for a tap (Start builds the whole pop-up)
 		typeof(s_level_failed).GetField("allow_click", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(popup, true);
 		GameObject video = new GameObject("btn_watchvideo");
 		video.AddComponent<Animation>();

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// job 3: energy refills over time, pause/quit schedule the notifications, a launch from a notification rewards
+// energy refills over time, pause/quit schedule the notifications, a launch from a notification rewards
 public class EnergyTests : GameTest
 {
 	static string Committed(string path) { return GameObject.Find("menu").transform.FindChild(path).GetComponent<tk2dTextMesh>().committedText; }

@@ -10,7 +10,7 @@ class ShopPage : MonoBehaviour
 	void LoadCoinData(int value) { page = value; }
 }
 
-// job 4: the lab map: labs with their stars, scroll, open a lab, a locked lab's Lab Pass and the Halloween lab
+// the lab map: labs with their stars, scroll, open a lab, a locked lab's Lab Pass and the Halloween lab
 public class LabMapTests : MenuTest
 {
 

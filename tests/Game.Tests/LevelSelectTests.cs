@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// the named objects of the lab map and the level select that the scripts under test look up (jobs 4 and 5)
+// the named objects of the lab map and the level select that the scripts under test look up
 static class MenuScreens
 {
 	public static GameObject Menu(string path, params Type[] components) { return GameTest.Child(GameObject.Find("menu"), path, components); }
@@ -73,7 +73,7 @@ public abstract class MenuTest : GameTest
 	}
 }
 
-// job 5: the level select of a lab: stars and locks from the database and PlayerPrefs, tap a level
+// the level select of a lab: stars and locks from the database and PlayerPrefs, tap a level
 public class LevelSelectTests : MenuTest
 {
 	// opens lab n the way the lab map does (s_touch_handler.Btn_Clicked on an unlocked lab)

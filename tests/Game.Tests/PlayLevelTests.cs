@@ -161,7 +161,7 @@ public static class PlayScene
 	}
 }
 
-// the level complete screen (job 13) stands here only as the screen the level's end opens and starts
+// the level complete screen stands here only as the screen the level's end opens and starts
 public class LevelCompleted : s_level_completed
 {
 	public int started;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// job 9: a zombie hits a trap (the engine calls the trap's OnCollisionEnter / OnTriggerEnter), the trap kills or scores
+// a zombie hits a trap (the engine calls the trap's OnCollisionEnter / OnTriggerEnter), the trap kills or scores
 public class TrapTests : GameTest
 {
 	// level 30 being played, with full gore: the game booted, the texts init_gameplay finds, one zombie still to kill,
