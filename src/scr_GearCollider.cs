@@ -159,9 +159,8 @@ public class scr_GearCollider : MonoBehaviour
 						if(mgtCollider != null)
 							DestroyObject(mgtCollider.gameObject);
 					}
-					catch(UnityException e)
+					catch(UnityException ue)
 					{
-						UnityException ue = e;
 						Debug.LogError("Error : " + ue.StackTrace);
 					}
 				}
@@ -214,9 +213,8 @@ public class scr_GearCollider : MonoBehaviour
 					DestroyObject(c.transform.root.gameObject);
 				}
 			}
-			catch(UnityException e)
+			catch(UnityException ue)
 			{
-				UnityException ue = e;
 				Debug.LogError("Error : " + ue.StackTrace);
 			}	
 		}
