@@ -1190,7 +1190,7 @@ public class h_FBLoadData : MonoBehaviour {
 		if(fbModule.userLoggedIn()) {
 			isLoadingOver = true;
 			if(PlayerPrefs.GetInt("HavePermission",0) == 1) {
-				GameObject FB_Black = (GameObject)GameObject.Find("otherScreen").transform.FindChild("FB_Black").gameObject;
+				GameObject FB_Black = GameObject.Find("otherScreen").transform.FindChild("FB_Black").gameObject;
 				FB_Black.SetActive(true);
 				FB_Black.transform.localPosition = new Vector3(0,0,-9.2f);
 				FB_Black.renderer.material.color = new Color(1,1,1,0);

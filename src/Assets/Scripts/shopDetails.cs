@@ -537,7 +537,7 @@ public class ShopDetails_Weapon : MonoBehaviour
                 s_touch_handler.closePopupTime = 0.3f;
                 Camera.main.SendMessage("ClosePopUps", go);
                 yield return new WaitForSeconds(0.3f);
-                GameObject levelFailed = (GameObject)GameObject.Find("level_failed(Clone)");
+                GameObject levelFailed = GameObject.Find("level_failed(Clone)");
                 levelFailed.SendMessage("setBool");
                 levelFailed.transform.position = new Vector3(20f, 0f, -5f);
                 s_touch_handler.openPopupTime = 0.3f;

@@ -228,7 +228,7 @@ public class s_Quit_Confirm : MonoBehaviour
 			s_levelPower.levelPower_Active = false;
 			GC_Collect();
 			
-			s_menu.episod_no = (int) Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
+			s_menu.episod_no = Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
 			s_menu_scroll.do_click = 0;
 			s_menu_scroll.menu_flag = true; 
 			yield return new WaitForSeconds(0.5f);
@@ -288,7 +288,7 @@ public class s_Quit_Confirm : MonoBehaviour
 			s_levelPower.levelPower_Active = false;
 			GC_Collect();
 			
-			s_menu.episod_no = (int) Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
+			s_menu.episod_no = Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
 			s_menu_scroll.do_click = 0;
 			
 			yield return new WaitForSeconds(0.5f);

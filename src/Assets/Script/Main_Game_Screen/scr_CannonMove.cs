@@ -1176,7 +1176,7 @@ public class scr_CannonMove : MonoBehaviour {
 	IEnumerator callZr(GameObject t){
 		t.transform.position = new Vector3(20,0.15f,t.transform.position.z);
 		iTween.MoveTo(t,iTween.Hash("x",0,"easeType","linear","ignoretimescale",true,"time",1f));
-		GameObject black_back = (GameObject)GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject;
+		GameObject black_back = GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject;
 		black_back.SetActive(true);
 		black_back.renderer.material.color = new Color(1,1,1,0f);
 		iTween.FadeTo(black_back,iTween.Hash("a",1,"time",0.7f,"ignoretimescale",true,"easeType","linear"));

@@ -308,7 +308,7 @@ public class s_zombieShop: MonoBehaviour {
 				
 			}else{
 				s_touch_handler.closePopupTime=0.3f;
-				Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+				Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 				
 				GameObject connection_error = (GameObject)(Instantiate(Resources.Load("prefab/alertpopup")));
 				connection_error.AddComponent<s_closeZombieShop>();
@@ -340,13 +340,13 @@ public class s_zombieShop: MonoBehaviour {
 	private IEnumerator OnClose(){
 		if(scr_MC_Play.game_mode == 0){
 			s_touch_handler.closePopupTime=0.5f;
-			Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+			Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 			s_menu_scroll.do_click = 0;
 		}
 		else if(scr_MC_Play.game_mode==1){
 			if(ShopDetails_Weapon.last_Screen == "zombie_Completed"){
 				s_touch_handler.closePopupTime=0.3f;
-				Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+				Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 				onindicatorClose();
 				yield return new WaitForSeconds(0.3f);
 				s_touch_handler.openPopupTime=0.3f;
@@ -357,7 +357,7 @@ public class s_zombieShop: MonoBehaviour {
 				ShopDetails_Weapon.last_Screen = string.Empty;
 			}else if(ShopDetails_Weapon.last_Screen == "zombie_Failed"){
 				s_touch_handler.closePopupTime=0.3f;
-				Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+				Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 				onindicatorClose();
 				yield return new WaitForSeconds(0.3f);
 				s_touch_handler.openPopupTime=0.3f;
@@ -369,7 +369,7 @@ public class s_zombieShop: MonoBehaviour {
 				ShopDetails_Weapon.last_Screen = string.Empty;
 			}else if(ShopDetails_Weapon.last_Screen == "getMoreZombies"){
 				s_touch_handler.closePopupTime=0.3f;
-				Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+				Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 				onindicatorClose();
 				
 				GameObject blackImage =  GameObject.Find("otherScreen").transform.FindChild("FB_Black").gameObject;
@@ -388,7 +388,7 @@ public class s_zombieShop: MonoBehaviour {
 				if(scr_CannonMove.TotalZombies >= 0 && scr_MC_Play.zombiTarget > 0){
 					if(scr_CannonMove.TotalZombies == 0){
 						s_touch_handler.closePopupTime=0.3f;
-						Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+						Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 						yield return new WaitForSeconds(0.3f);
 						s_touch_handler.openPopupTime=0.3f;
 						allow_click=false;
@@ -397,7 +397,7 @@ public class s_zombieShop: MonoBehaviour {
 						scr_MC_Play.Pause_active = 0;
 					}else{
 						s_touch_handler.closePopupTime=0.5f;
-						Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+						Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 						
 						yield return new WaitForSeconds(0.5f);
 						scr_MC_Play.Pause_active = 0;
@@ -433,7 +433,7 @@ public class s_zombieShop: MonoBehaviour {
 					}
 				}else if(scr_MC_Play.zombiTarget<0){
 					s_touch_handler.closePopupTime=0.3f;
-					Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+					Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 					yield return new WaitForSeconds(0.3f);
 					s_touch_handler.openPopupTime=0.3f;
 					allow_click=false;
@@ -442,7 +442,7 @@ public class s_zombieShop: MonoBehaviour {
 					scr_MC_Play.Pause_active = 0;
 				}else if(scr_MC_Play.zombiTarget==0){
 					s_touch_handler.closePopupTime=0.5f;
-					Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+					Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 					
 					yield return new WaitForSeconds(0.5f);
 					scr_MC_Play.Pause_active = 0;
@@ -480,7 +480,7 @@ public class s_zombieShop: MonoBehaviour {
 		//End Analytics
 		int IAPZombies=0;
 		s_touch_handler.closePopupTime=0.3f;
-		Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+		Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 		scr_CannonMove.ZPUSED = -1;
 		int inappNumber;
 		if(s_mainCamera.testMode==1){
@@ -678,7 +678,7 @@ public class s_zombieShop: MonoBehaviour {
 		PlayerPrefs.SetInt("ClickedInappValue",0);
 		ShopDetails_Weapon.purchaseFailed=true;
 		s_touch_handler.closePopupTime=0.3f;
-		Camera.main.SendMessage("ClosePopUps",((Transform)transform).gameObject);
+		Camera.main.SendMessage("ClosePopUps",transform.gameObject);
 		yield return new WaitForSeconds(0.3f);
 		
 		GameObject purchase_failed = (GameObject)(Instantiate(Resources.Load("prefab/alertPopup")));
