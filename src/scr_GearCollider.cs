@@ -155,11 +155,12 @@ public class scr_GearCollider : MonoBehaviour
 				{
 					try
 					{
-						DestroyObject(transform.FindChild("p_mgtCollider").gameObject);
+						Transform mgtCollider = transform.FindChild("p_mgtCollider");
+						if(mgtCollider != null)
+							DestroyObject(mgtCollider.gameObject);
 					}
-					catch(UnityException e)
+					catch(UnityException ue)
 					{
-						UnityException ue = e;
 						Debug.LogError("Error : " + ue.StackTrace);
 					}
 				}
@@ -212,9 +213,8 @@ public class scr_GearCollider : MonoBehaviour
 					DestroyObject(c.transform.root.gameObject);
 				}
 			}
-			catch(UnityException e)
+			catch(UnityException ue)
 			{
-				UnityException ue = e;
 				Debug.LogError("Error : " + ue.StackTrace);
 			}	
 		}

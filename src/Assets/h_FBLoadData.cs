@@ -332,16 +332,18 @@ public class h_FBLoadData : MonoBehaviour {
 
 	void callConnectionError() {
 		isCloseTap = true;
-		ShowFBLog(FBDetails.name.ToString()+"   FBDetails.name in callConnectioinError");
+		string lastFBName = (FBDetails != null) ? FBDetails.name.ToString() : string.Empty;
+		ShowFBLog(lastFBName+"   FBDetails.name in callConnectioinError");
 		GameObject FB_Popup = (GameObject)Instantiate(Resources.Load("prefab/FBConnectionError"));
-		FB_Popup.GetComponent<s_FBconnectionPopup>().FB_Name = FBDetails.name.ToString();
+		FB_Popup.GetComponent<s_FBconnectionPopup>().FB_Name = lastFBName;
 		iTween.MoveTo(FB_Popup, iTween.Hash("x",0,"easeType","linear","ignoretimescale",true,"time",0.3f));
 		FB_Popup = null;
 	}
 
 	void OnConnectionError() {
 		isCloseTap = false;
-		FBDetails.name = GameObject.Find("FBConnectionError(Clone)").GetComponent<s_FBconnectionPopup>().FB_Name.ToString();
+		if(FBDetails != null)
+			FBDetails.name = GameObject.Find("FBConnectionError(Clone)").GetComponent<s_FBconnectionPopup>().FB_Name.ToString();
 		if(FBDetails != null && FBDetails.name.Contains("FB_LoginPage")) {
 			isCloseTap = true;
 			StartCoroutine("Facebook_LoginClose");
@@ -1188,7 +1190,7 @@ public class h_FBLoadData : MonoBehaviour {
 		if(fbModule.userLoggedIn()) {
 			isLoadingOver = true;
 			if(PlayerPrefs.GetInt("HavePermission",0) == 1) {
-				GameObject FB_Black = (GameObject)GameObject.Find("otherScreen").transform.FindChild("FB_Black").gameObject;
+				GameObject FB_Black = GameObject.Find("otherScreen").transform.FindChild("FB_Black").gameObject;
 				FB_Black.SetActive(true);
 				FB_Black.transform.localPosition = new Vector3(0,0,-9.2f);
 				FB_Black.renderer.material.color = new Color(1,1,1,0);

@@ -228,7 +228,7 @@ public class s_Quit_Confirm : MonoBehaviour
 			s_levelPower.levelPower_Active = false;
 			GC_Collect();
 			
-			s_menu.episod_no = (int) Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
+			s_menu.episod_no = Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
 			s_menu_scroll.do_click = 0;
 			s_menu_scroll.menu_flag = true; 
 			yield return new WaitForSeconds(0.5f);
@@ -276,16 +276,19 @@ public class s_Quit_Confirm : MonoBehaviour
 					PlayerPrefs.SetInt("NumberOfRetry",0);
 					s_mainCamera.Coins += s_levelPower.totalCoins;
 					s_mainCamera.Gems	+= s_levelPower.totalGems;
+					PlayerPrefs.SetFloat("TotalCoins",s_mainCamera.Coins);
+					PlayerPrefs.SetFloat("TotalGems",s_mainCamera.Gems);
 					
 					if(s_mainCamera.energy < 10 && System.Int32.Parse(LevelEditor.EditLevel_ID) >= 9){
 						s_mainCamera.energy +=1;
+						PlayerPrefs.SetInt("TotalEnergy",s_mainCamera.energy);
 					}
 				}
 			}
 			s_levelPower.levelPower_Active = false;
 			GC_Collect();
 			
-			s_menu.episod_no = (int) Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
+			s_menu.episod_no = Mathf.CeilToInt(float.Parse(LevelEditor.EditLevel_ID)/20f);
 			s_menu_scroll.do_click = 0;
 			
 			yield return new WaitForSeconds(0.5f);

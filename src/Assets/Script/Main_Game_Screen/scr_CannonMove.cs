@@ -1176,7 +1176,7 @@ public class scr_CannonMove : MonoBehaviour {
 	IEnumerator callZr(GameObject t){
 		t.transform.position = new Vector3(20,0.15f,t.transform.position.z);
 		iTween.MoveTo(t,iTween.Hash("x",0,"easeType","linear","ignoretimescale",true,"time",1f));
-		GameObject black_back = (GameObject)GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject;
+		GameObject black_back = GameObject.Find("otherScreen").transform.FindChild("balck_back").gameObject;
 		black_back.SetActive(true);
 		black_back.renderer.material.color = new Color(1,1,1,0f);
 		iTween.FadeTo(black_back,iTween.Hash("a",1,"time",0.7f,"ignoretimescale",true,"easeType","linear"));
@@ -1952,6 +1952,11 @@ public class scr_CannonMove : MonoBehaviour {
 	
 	// Power Button Touch Method
 	void powerTouchHandler_manual (string buttonName) {
+		GameObject goManualButton = GameObject.Find(buttonName);
+		if(goManualButton != null && goManualButton.collider != null) {
+			Vector3 camPos = Camera.main.transform.position;
+			goManualButton.collider.Raycast(new Ray(camPos, goManualButton.collider.bounds.center - camPos), out hit, Mathf.Infinity);
+		}
 		if(buttonName == "btnPowTRJ" ) {
 			if(trj_power==0 && s_mainCamera.Gems >= trj_gems) {
 				audio.PlayOneShot(a_BtnTap);
@@ -2182,11 +2187,11 @@ public class scr_CannonMove : MonoBehaviour {
 				}
 			}
 		}
-		else if(hit.transform.name == "btnzombiePack") {
+		else if(buttonName == "btnzombiePack") {
 			StartCoroutine(zombiePackButtonClickStuff(hit));
 		}
 		// code to handle the PAUSE button
-		if(hit.transform.name == "pause" && scr_MC_Play.zombiTarget > 0 && scr_MC_Play.Pause_active == 0) {
+		if(buttonName == "pause" && scr_MC_Play.zombiTarget > 0 && scr_MC_Play.Pause_active == 0) {
 			if(TotalZombies > 0 || ZPUSED >0) {
 				scr_MC_Play.Pause_active = 1;
 				allowTouch = 0;
