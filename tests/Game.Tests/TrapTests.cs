@@ -468,6 +468,7 @@ public class TrapTests : GameTest
 			p.transform.parent = arrow.transform;
 		}
 		arrow.transform.FindChild("Collider1").gameObject.AddComponent<scr_Arrow>();
+		arrow.transform.FindChild("Collider1").audio.clip = new AudioClip { name = "KillwithSpike" };
 		GameObject machine = Scene.Make("p_ArrowMachine/machine", typeof(tk2dAnimatedSprite), typeof(scr_ArrowGenerator));
 		machine.transform.localEulerAngles = new Vector3(5, 0, 180);
 		Scene.Make("p_ArrowMachine/ttrGO");
@@ -505,6 +506,7 @@ public class TrapTests : GameTest
 		GameObject arrow = machine.transform.FindChild("p_ArrowCheck(Clone)").gameObject;
 		GameObject pin = arrow.transform.FindChild("Collider1").gameObject;
 		GameObject zombie = Zombie(3);
+		Assert.Equal("KillwithSpike", pin.audio.clip.name);
 
 		pin.SendMessage("OnCollisionEnter", Hit(Part(zombie, "Body"), pin));
 		Player.Frame();
@@ -597,9 +599,11 @@ public class TrapTests : GameTest
 		GameObject top = Scene.Make("p_Pumpkin/TopPump", typeof(tk2dAnimatedSprite));
 		Scene.Make("p_Pumpkin/TopPump/eyes");
 		GameObject pumpkin = Scene.Make("p_Pumpkin/pumpkin", typeof(BoxCollider), typeof(AudioSource), typeof(scr_Pumpkin));
+		pumpkin.audio.clip = new AudioClip { name = "ZombieCut" };
 		Scene.Load();
 		top.GetComponent<tk2dAnimatedSprite>().Play();
 		Player.Seconds(2);
+		Assert.Equal("ZombieCut", pumpkin.audio.clip.name);
 		Assert.Equal(2, scr_MC_Play.zombiTarget);
 		Assert.NotNull(top.GetComponent<iTween>());
 		GameObject zombie = Zombie(3);

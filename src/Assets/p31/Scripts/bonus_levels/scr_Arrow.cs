@@ -16,9 +16,9 @@ public class scr_Arrow : MonoBehaviour
 	{
 		arrowGenerator = transform.parent.parent.GetComponent < scr_ArrowGenerator > ();
 		
-		setBloodOpecity();
 		a_SpikeKill0 = audio.clip;
 		a_SpikeKill1 = Resources.Load("Zombie Kill/KillwithSpike-Gore") as AudioClip;
+		setBloodOpecity();
 	}
 	
 	void Update()

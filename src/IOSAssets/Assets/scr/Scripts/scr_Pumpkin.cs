@@ -69,6 +69,8 @@ public class scr_Pumpkin : MonoBehaviour {
 			}
 		}
 		trfmParent.localScale = UnityEngine.Vector3.one;
+		a_Cut0 = audio.clip;
+		a_Cut1 = (AudioClip)Resources.Load("Zombie Kill/ZombieCut-Gore");
 		setBloodOpecity();
 		
 		////////// add rotation to pump's top /////////
