@@ -64,9 +64,15 @@ public class UtilityTests : GameTest
 		{
 			Screen.width = 1280;
 			Screen.height = 720;
+			PixelManager.MultiplierSet = false;
 			PixelManager pixels = new GameObject("PixelManager").AddComponent<PixelManager>();
 			pixels.StartCoroutine(pixels.initPixelManager());
+			// a setter that starts in the same frame as the manager
+			GameObject early = new GameObject("early");
+			early.transform.position = new Vector3(3, 1, 0);
+			early.AddComponent<PixelSetter>();
 			Player.Seconds(0.2f);
+			Assert.Equal(3 * PixelManager.PixelMultiplier, early.transform.position.x, 4);
 			Assert.Equal(1280f / 720 * 10 / 15, PixelManager.PixelMultiplier, 4);
 			Vector3 centre = PixelManager.ScreenToWorldPoint(new Vector3(640, 360, 0));
 			Assert.Equal(0f, centre.x, 4);

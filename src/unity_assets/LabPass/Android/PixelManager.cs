@@ -4,6 +4,7 @@ using System.Collections;
 public class PixelManager : MonoBehaviour
 {
 		public static float PixelMultiplier = 1;
+		public static bool MultiplierSet;
 		private static float WidthBaseValue;
 		private static float WidthTotalBaseValue;
 		private static float HeightBaseValue;
@@ -49,6 +50,7 @@ public class PixelManager : MonoBehaviour
 				WidthTotalBaseValue = 15.45f * PixelMultiplier;
 				HeightBaseValue = -5.15f;
 				HeightTotalBaseValue = 10.30f;
+				MultiplierSet = true;
 		}
 
 		public static Vector3 ScreenToWorldPoint (Vector3 ScreenPoints)
